@@ -1,0 +1,126 @@
+using SOLDANO.Unity;
+using SA.Foundation.Templates;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AdServerManager
+{
+    private static AdServerManager _instance;
+    public static AdServerManager Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new AdServerManager();
+            }
+            return _instance;
+        }
+    }
+
+    private bool _isWorking = false;
+    /// <summary>
+    /// 初始化
+    /// </summary>
+    public void init()
+    {
+        // Until init has run, ShowAd_Normal does nothing and isRewardAdReady returns false.
+        SOLDANO.Unity.LF.Init();
+        SOLDANO.Unity.LF.EventTracker.SetAppStatusCallback((isForegroundCode) =>
+        {
+        });
+
+        /// register video ad events
+        SOLDANO.Unity.LF.RewardVideoAd.registerDidReceive(HandleOnRewardLoaded);
+        _isWorking = true;
+    }
+
+
+    private System.Collections.Generic.Dictionary<string, bool> placements = new System.Collections.Generic.Dictionary<string, bool>();
+    private string strategyId_Noraml =  "145";
+    private string strategyId_RewAds = "135";
+
+    /// <summary>
+    /// 显示普通广告
+    /// </summary>
+    public void ShowAd_Normal()
+    {
+        if (!_isWorking) return;
+        Debug.Log("尝试显示FL插页广告");
+       
+        SOLDANO.Unity.LF.InterstitialAd.Show(strategyId_Noraml, (strategyId) =>
+        {
+        }, (strategyId) =>
+        {
+        }, (strategyId) =>
+        {
+        });
+        
+    }
+
+
+    public delegate void CustomFunction_Rewarded(bool isFin);
+    CustomFunction_Rewarded _RewardR;
+    /// <summary>
+    /// 显示奖励广告
+    /// </summary>
+    public void ShowAd_Reward(CustomFunction_Rewarded _cr)
+    {
+        // Cleared so that Hide reports only a finish from this show.
+        _isRADFinsh = false;
+        _RewardR = _cr;
+        // When no ad is available nothing is shown and _cr is not called here. A newer call
+        // replaces a callback that is still waiting.
+        if (isRewardAdReady())
+        {
+            Debug.Log("尝试显示FL激励式广告");
+            SOLDANO.Unity.LF.RewardVideoAd.Show(strategyId_RewAds, HandleOnReward_Finsh, HandleOnReward_ShowSuccess, HandleOnReward_Fail, HandleOnReward_Hide);
+        }
+    }
+
+    /// <summary>
+    /// 奖励式广告是否已经准备好
+    /// </summary>
+    /// <returns></returns>
+    public bool isRewardAdReady()
+    {
+        if (!_isWorking) return false;
+        return SOLDANO.Unity.LF.RewardVideoAd.isAvailable(strategyId_RewAds);
+    }
+
+
+    private void HandleOnRewardLoaded(string strategyIds)
+    {
+        placements[strategyIds] = true;
+    }
+
+    bool _isRADFinsh;
+    private void HandleOnReward_Finsh(string strategyIds)
+    {
+        _isRADFinsh = true;
+    }
+    private void HandleOnReward_ShowSuccess(string strategyIds)
+    {
+       
+    }
+
+    private void HandleOnReward_Fail(string strategyIds)
+    {
+        // Fail and Hide each clear _RewardR after calling it, so _cr runs at most once per show.
+        if (_RewardR != null)
+        {
+            _RewardR(false);
+            _RewardR = null;
+        }
+    }
+
+    private void HandleOnReward_Hide(string strategyIds)
+    {
+        if (_RewardR == null) return;
+        // True only if HandleOnReward_Finsh ran before the ad closed.
+        _RewardR(_isRADFinsh);
+        _RewardR = null;
+    }
+
+
+}
