@@ -25,13 +25,13 @@ public class AdServerManager
     public void init()
     {
         // Until init has run, ShowAd_Normal does nothing and isRewardAdReady returns false.
-        SOLDANO.Unity.LF.Init();
-        SOLDANO.Unity.LF.EventTracker.SetAppStatusCallback((isForegroundCode) =>
+        SOLDANO.Unity.SOLDANO.Init();
+        SOLDANO.Unity.SOLDANO.EventTracker.SetAppStatusCallback((isForegroundCode) =>
         {
         });
 
         /// register video ad events
-        SOLDANO.Unity.LF.RewardVideoAd.registerDidReceive(HandleOnRewardLoaded);
+        SOLDANO.Unity.SOLDANO.RewardVideoAd.registerDidReceive(HandleOnRewardLoaded);
         _isWorking = true;
     }
 
@@ -48,7 +48,7 @@ public class AdServerManager
         if (!_isWorking) return;
         Debug.Log("尝试显示FL插页广告");
        
-        SOLDANO.Unity.LF.InterstitialAd.Show(strategyId_Noraml, (strategyId) =>
+        SOLDANO.Unity.SOLDANO.InterstitialAd.Show(strategyId_Noraml, (strategyId) =>
         {
         }, (strategyId) =>
         {
@@ -74,7 +74,7 @@ public class AdServerManager
         if (isRewardAdReady())
         {
             Debug.Log("尝试显示FL激励式广告");
-            SOLDANO.Unity.LF.RewardVideoAd.Show(strategyId_RewAds, HandleOnReward_Finsh, HandleOnReward_ShowSuccess, HandleOnReward_Fail, HandleOnReward_Hide);
+            SOLDANO.Unity.SOLDANO.RewardVideoAd.Show(strategyId_RewAds, HandleOnReward_Finsh, HandleOnReward_ShowSuccess, HandleOnReward_Fail, HandleOnReward_Hide);
         }
     }
 
@@ -85,7 +85,7 @@ public class AdServerManager
     public bool isRewardAdReady()
     {
         if (!_isWorking) return false;
-        return SOLDANO.Unity.LF.RewardVideoAd.isAvailable(strategyId_RewAds);
+        return SOLDANO.Unity.SOLDANO.RewardVideoAd.isAvailable(strategyId_RewAds);
     }
 
 

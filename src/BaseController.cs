@@ -1,9 +1,6 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using DG.Tweening;
-using UnityEngine.Networking;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 /// <summary>
 /// 控制器基类脚本。

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SOLDANO.Unity.LF;
+using static SOLDANO.Unity.SOLDANO;
 
 public class ExitController : Singleton_Normal<ExitController>
 {
@@ -95,7 +95,7 @@ public class ExitController : Singleton_Normal<ExitController>
         // curTime must parse as a date in the current culture. Convert.ToInt32 rounds the seconds,
         // so 90.6 becomes 91.
         Parameters.Add("time_game", Convert.ToInt32( DateTime.Now.Subtract(DateTime.Parse(GameDataManager.gameParam.curTime)).TotalSeconds ).ToString());
-        SOLDANO.Unity.LF.EventTracker.Track("game_time", Parameters);
+        SOLDANO.Unity.SOLDANO.EventTracker.Track("game_time", Parameters);
         print("本次游戏时间:" + Parameters["time_game"]);
     }
 

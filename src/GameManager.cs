@@ -1020,6 +1020,13 @@ public class GameManager : MonoBehaviour
 
         }
 
+        // A hop that lands on a tile is a combo hit and charges the power bar.
+        if (!isSp && (type == 0 || type == 3))
+        {
+            Combo();
+            PowerUp();
+        }
+
         //判斷是否轉方向
         switch (RLW)
         {
@@ -2417,7 +2424,7 @@ public class GameManager : MonoBehaviour
             }
         });
 
-        SOLDANO.Unity.LF.InterstitialAd.CheckPreloadAd("145");
+        SOLDANO.Unity.SOLDANO.InterstitialAd.CheckPreloadAd("145");
     }
 
     public void Restart()
@@ -2695,7 +2702,7 @@ public class GameManager : MonoBehaviour
         GameDataManager.gameParam.gift_time++;
         Dictionary<string, string> E_DATA = new Dictionary<string, string>();
         E_DATA.Add("count_gift", GameDataManager.gameParam.gift_time.ToString());
-        SOLDANO.Unity.LF.EventTracker.Track("gift_get", E_DATA);
+        SOLDANO.Unity.SOLDANO.EventTracker.Track("gift_get", E_DATA);
 
         GameObject gb = Instantiate(GiftBox_Pref, transform);
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using SOLDANO.Unity.LF;
+using static SOLDANO.Unity.SOLDANO;
 using SA.CrossPlatform.Social;
 using SA.CrossPlatform.UI;
 

@@ -1,0 +1,9 @@
+// Stand-in for Unity's Rect (engine not available here): a screen rectangle from its top-left corner and size.
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+    }
+}
