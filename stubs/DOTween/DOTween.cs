@@ -111,7 +111,6 @@ namespace DG.Tweening
         public Sequence Append(Tween t) { return Put(duration, t, null); }
         public Sequence AppendCallback(TweenCallback callback) { return Put(duration, null, callback); }
         public Sequence AppendInterval(float interval) { duration += interval; return this; }
-        public Sequence Insert(float atPosition, Tween t) { return Put(atPosition, t, null); }
         public Sequence InsertCallback(float atPosition, TweenCallback callback) { return Put(atPosition, null, callback); }
 
         Sequence Put(double at, Tween t, TweenCallback cb)
