@@ -39,6 +39,7 @@ namespace com.soldano.sdk {
         public static void showRewardedVideoAd(string strategyId) {
             Learn(strategyId, true);
             if (!loaded.Remove(strategyId)) { Send("RewardVideoDidFail", strategyId); return; }
+            Console.WriteLine("[SDK] rewarded video shown: " + strategyId + (CloseNextVideoEarly ? " (closed before its reward)" : ""));
             Send("RewardVideoDidShow", strategyId);
             if (!CloseNextVideoEarly) Send("RewardVideoDidReward", strategyId);
             CloseNextVideoEarly = false;
@@ -49,6 +50,7 @@ namespace com.soldano.sdk {
         public static void showInterstitialAd(string strategyId) {
             Learn(strategyId, false);
             if (!loaded.Remove(strategyId)) { Send("InterstitialDidFail", strategyId); return; }
+            Console.WriteLine("[SDK] interstitial shown: " + strategyId);
             Send("InterstitialDidShow", strategyId);
             Send("InterstitialDidHide", strategyId);
             Host.RunNextFrame(() => Load(strategyId, false));
