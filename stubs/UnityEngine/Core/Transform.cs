@@ -60,35 +60,25 @@ namespace UnityEngine
         }
         public Quaternion rotation
         {
-            get { return _parent == null ? localRotation : Mul(_parent.rotation, localRotation); }
-            set { localRotation = _parent == null ? value : Mul(Inv(_parent.rotation), value); }
+            get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
+            set { localRotation = _parent == null ? value : Inv(_parent.rotation) * value; }
         }
 
         Vector3 TransformPoint(Vector3 v)
         {
-            Vector3 u = Add(localPosition, Rot(localRotation, new Vector3(localScale.x * v.x, localScale.y * v.y, localScale.z * v.z)));
+            Vector3 u = localPosition + localRotation * new Vector3(localScale.x * v.x, localScale.y * v.y, localScale.z * v.z);
             return _parent == null ? u : _parent.TransformPoint(u);
         }
         Vector3 InverseTransformPoint(Vector3 w)
         {
             Vector3 u = _parent == null ? w : _parent.InverseTransformPoint(w);
-            Vector3 d = Rot(Inv(localRotation), new Vector3(u.x - localPosition.x, u.y - localPosition.y, u.z - localPosition.z));
+            Vector3 d = Inv(localRotation) * (u - localPosition);
             return new Vector3(Div(d.x, localScale.x), Div(d.y, localScale.y), Div(d.z, localScale.z));
         }
 
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
-        static Vector3 Add(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+        // The inverse of a unit rotation is its conjugate.
         static Quaternion Inv(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
-        static Quaternion Mul(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-        static Vector3 Rot(Quaternion q, Vector3 v)
-        {
-            Quaternion r = Mul(Mul(q, new Quaternion(v.x, v.y, v.z, 0)), Inv(q));
-            return new Vector3(r.x, r.y, r.z);
-        }
     }
 
     public class RectTransform : Transform
