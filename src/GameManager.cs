@@ -271,7 +271,10 @@ public class GameManager : MonoBehaviour
         UM_AnalyticsService.Client.Init();
 
 
-        // Services are started per platform. PC and WP start none of them here.
+        // The ad SDK's facade is started on every build, as the game calls it on each; its calls
+        // do nothing off Android and iPhone. The services below, ads among them, are started per
+        // platform, and PC and WP start none of them.
+        SOLDANO.Unity.SOLDANO.Init();
         switch (get.curVersionType)
         {
             case VersionType.Google:

@@ -17,10 +17,10 @@ public class RunTests : GameTest
     }
 
     // From the cover's play button into a scene (level 1 is the free one), until the character has landed.
-    void StartRun(int level = 1, bool tutorial = false)
+    void StartRun(int level = 1, bool tutorial = false, GameManager.VersionType version = GameManager.VersionType.Google)
     {
         Random.InitState(1);
-        Launch();
+        Launch(version);
         Data.isFirst = tutorial;
         Data.isChangedJoystickType = tutorial;
         Data.SceneConfig = "11100000000";
@@ -265,6 +265,20 @@ public class RunTests : GameTest
         Assert.Equal(outcome == "free", Game.RelivePanel.activeSelf && Relive("FreeButton").activeSelf);
         Assert.Equal(outcome == "ad", Game.RelivePanel.activeSelf && Relive("MediaButton").activeSelf);
         Assert.Equal(outcome == "over", Program.Screen().Contains("panels: Canvas/OverPanel"));
+    }
+
+    [Fact]
+    public void OnThePcBuildADeathShowsTheScoreAndBestAndHomeReturnsToTheCover()
+    {
+        StartRun(version: GameManager.VersionType.PC);
+        Hop();
+        Hop();
+        Fall();
+        OverPanel over = Find<OverPanel>("OverPanel");
+        Assert.Equal("2", over.ScoreText.text);
+        Assert.Equal("2", over.BestText.text);
+        Play("click HomeButton OverPanel.Click_HomeButton", "wait 6");
+        Assert.Contains("panels: Canvas/CoverPanel", Program.Screen());
     }
 
     [Fact]
