@@ -85,17 +85,32 @@ public static class Program
 
     /// <summary>
     /// What a UI button's click does: the object becomes the selected one, and the method runs on
-    /// that component of the scene.
+    /// that component of the scene. A hidden object or a button that is not interactable takes no
+    /// click, and an error in the click is logged as in a frame.
     /// </summary>
     public static void Click(string path, string call, string argument = null)
     {
-        string[] parts = call.Split('.');
-        Type type = typeof(GameManager).Assembly.GetType(parts[0]);
-        Component component = (Component)UnityEngine.Object.FindObjectOfType(type);
-        Host.Select(Find(path));
-        MethodInfo method = type.GetMethod(parts[1]);
-        object[] values = method.GetParameters().Select(p => argument == null ? p.DefaultValue : Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-        method.Invoke(component, values);
+        GameObject target = Find(path);
+        UnityEngine.UI.Button button = target == null ? null : target.GetComponents<UnityEngine.UI.Button>().FirstOrDefault();
+        if (target == null || (button != null && !button.interactable))
+        {
+            Console.WriteLine("click: " + path + (target == null ? " is not an active object" : " is not interactable") + ", nothing runs");
+            return;
+        }
+        try
+        {
+            string[] parts = call.Split('.');
+            Type type = typeof(GameManager).Assembly.GetType(parts[0]) ?? throw new TypeLoadException("no component " + parts[0]);
+            Component component = (Component)UnityEngine.Object.FindObjectOfType(type);
+            Host.Select(target);
+            MethodInfo method = type.GetMethod(parts[1]) ?? throw new MissingMethodException(parts[0], parts[1]);
+            object[] values = method.GetParameters().Select(p => argument == null ? p.DefaultValue : Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, values, null);
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine(e);
+        }
     }
 
     /// <summary>

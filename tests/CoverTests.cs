@@ -87,6 +87,9 @@ public class CoverTests : GameTest
         Play("click GiftPanel CoverPanel.Click_CloseGift", "wait 2");
         Assert.False(Find<Button>("GiftButton").interactable);
         Assert.Matches("^(60:00|59:[0-5][0-9])$", Label("GiftButton/Text"));
+        int candy = Data.curSuger;
+        Play("click GiftButton CoverPanel.Click_Gift", "wait 4");
+        Assert.Equal(candy, Data.curSuger);
     }
 
     [Fact]
