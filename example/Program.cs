@@ -91,10 +91,14 @@ public static class Program
     public static void Click(string path, string call, string argument = null)
     {
         GameObject target = Find(path);
-        UnityEngine.UI.Button button = target == null ? null : target.GetComponents<UnityEngine.UI.Button>().FirstOrDefault();
-        if (target == null || (button != null && !button.interactable))
+        if (target == null)
         {
-            Console.WriteLine("click: " + path + (target == null ? " is not an active object" : " is not interactable") + ", nothing runs");
+            Console.WriteLine("click: " + path + " is not an active object, nothing runs");
+            return;
+        }
+        if (target.GetComponents<UnityEngine.UI.Button>().Any(b => !b.interactable))
+        {
+            Console.WriteLine("click: " + path + " is not interactable, nothing runs");
             return;
         }
         try
@@ -109,7 +113,7 @@ public static class Program
         }
         catch (Exception e)
         {
-            Console.WriteLine(e);
+            Host.LogException(e);
         }
     }
 

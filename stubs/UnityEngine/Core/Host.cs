@@ -92,7 +92,7 @@ namespace UnityEngine
             return scene.Where(g => !g.destroyed && !g.IsAsset).SelectMany(g => g.components).OfType<T>().ToList();
         }
 
-        internal static void LogException(Exception e) { Console.WriteLine(e); }
+        public static void LogException(Exception e) { Console.WriteLine(e); }
 
         static void Guard(Action a) { try { a(); } catch (Exception e) { LogException(e); } }
 
