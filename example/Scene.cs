@@ -48,10 +48,13 @@ public static class Scene
         {
             cover.MapSelectPanel.transform.Find("ButtonView/" + i);
         }
+        Into(cover.SelectPanel, cover.Select_RolerContent, cover.Select_SugerInfoPanel, cover.Select_BuySugerContent);
         OverPanel over = Panel<OverPanel>("UIPanel/OverPanel");
         over.ShowRolerArr = new Sprite[28];
         over.ShowCubeArr = new Sprite[3];
         Host.FillPlaceholders(over);
+        Into(over.MediaPanel, over.MediaBasePanel, over.MediaText, over.MediaTitle.gameObject, over.MediaOK.gameObject,
+            over.MediaCancel.gameObject, over.MediaImageA, over.MediaImageB);
 
         GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
         game.curVersionType = version;
@@ -79,6 +82,15 @@ public static class Scene
         Host.FillPlaceholders(panel);
         Host.RegisterPrefab(path, prefab);
         return panel;
+    }
+
+    // Moves a panel's placeholders into the dialog that the panel opens and closes, as the scene nests them.
+    static void Into(GameObject dialog, params GameObject[] parts)
+    {
+        foreach (GameObject part in parts)
+        {
+            part.transform.SetParent(dialog.transform, false);
+        }
     }
 
     // An effect prefab that cleans itself up once its particles end.

@@ -277,6 +277,7 @@ public class RunTests : GameTest
         OverPanel over = Find<OverPanel>("OverPanel");
         Assert.Equal("2", over.ScoreText.text);
         Assert.Equal("2", over.BestText.text);
+        Assert.DoesNotContain("MediaTitle", Program.Screen());
         Play("click HomeButton OverPanel.Click_HomeButton", "wait 6");
         Assert.Contains("panels: Canvas/CoverPanel", Program.Screen());
     }
