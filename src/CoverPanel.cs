@@ -144,6 +144,7 @@ public class CoverPanel : BasePanel
         ItemButton.GetComponent<Image>().color = new Color(1, 1, 1, 0);
         GiftButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(90, 100);
         GiftButton.GetComponent<Button>().interactable = false;
+        GiftButton.transform.DOKill(false);
 
         RolerButton.GetComponent<Image>().color = new Color(1, 1, 1, 0);
         RankButton.GetComponent<Image>().color = new Color(1, 1, 1, 0);
@@ -1081,7 +1082,7 @@ public class CoverPanel : BasePanel
     {
         GameDataManager.gameParam.hasNewAchievement = false;
         RankButton.transform.Find("Mark").gameObject.SetActive(GameDataManager.gameParam.hasNewAchievement);
-        RankButton.transform.GetComponent<Button>().interactable = false;
+        RankButton.transform.GetComponent<Button>().interactable = GameManager.get.curVersionType != GameManager.VersionType.Google;
         playClickSound();
         switch (GameManager.get.curVersionType)
         {

@@ -648,7 +648,7 @@ public class GameManager : MonoBehaviour
                         float f = getShadowP();
                         TargetPos.x = TargetPos.y = TargetPos.z = f * ShadowSizeParam[GameDataManager.gameParam.curRoler];
                         Shadow.transform.localScale = TargetPos;
-                        _tempShadowColor.a = _tempRolerMaterial.GetFloat("_Alpha") * (f * f * ShoadowAlpha) - 0.1f;
+                        _tempShadowColor.a = (1 - _tempRolerMaterial.GetFloat("_Alpha")) * (f * f * ShoadowAlpha) - 0.1f;
                         // Below -1.5 local Y the character is falling off the map, so the shadow
                         // is hidden whatever the height factor says.
                         if (_curRoler.transform.localPosition.y < -1.5f)

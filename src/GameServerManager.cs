@@ -55,8 +55,7 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
         {
             if (result.IsSucceeded)
             {
-                // Not reloaded after UnlockAchievement or IncrementAchievement, so progress
-                // reflects the state at connect time.
+                // Reloaded after each successful UnlockAchievement or IncrementAchievement.
                 curAchievements = result.Achievements;
             }
         });
@@ -64,6 +63,11 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
     void OnPlayerDisconnected()
     {
         _isWorking = false;
+        if (_InitR != null)
+        {
+            _InitR(false);
+            _InitR = null;
+        }
     }
 
     public bool IsWorking
@@ -101,7 +105,7 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
                 }
                 else
                 {
-                    // A failed sign-in leaves initR stored and uncalled.
+                    // A failed sign-in calls initR with false.
                     OnPlayerDisconnected();
                     Debug.Log("quaralix: Sing in failed: " + result.Error.FullMessage);
                 }
@@ -117,10 +121,11 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
     {
         if (!_isWorking) return;
         UM_iSignInClient client = UM_GameService.SignInClient;
-        // IsWorking stays true here; only OnPlayerDisconnected clears it.
+        // A successful sign-out clears IsWorking through OnPlayerDisconnected.
         client.SingOut((result) => {
             if (result.IsSucceeded)
             {
+                OnPlayerDisconnected();
                 Debug.Log("Player is just out");
             }
             else
@@ -213,8 +218,17 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
     public void UnlockAchievement(string AchievementId)
     {
         if (!_isWorking) return;
-        // The result is ignored, so failures are not reported to the caller.
+        // Failures are not reported to the caller.
         UM_GameService.AchievementsClient.Unlock(AchievementId, (result) => {
+            if (result.IsSucceeded)
+            {
+                UM_GameService.AchievementsClient.Load((loaded) => {
+                    if (loaded.IsSucceeded)
+                    {
+                        curAchievements = loaded.Achievements;
+                    }
+                });
+            }
         });
     }
 
@@ -226,6 +240,15 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
     {
         if (!_isWorking) return;
         UM_GameService.AchievementsClient.Increment(AchievementId, numSteps, (result) => {
+            if (result.IsSucceeded)
+            {
+                UM_GameService.AchievementsClient.Load((loaded) => {
+                    if (loaded.IsSucceeded)
+                    {
+                        curAchievements = loaded.Achievements;
+                    }
+                });
+            }
         });
     }
 

@@ -96,6 +96,10 @@ public class MUtilsox
         {
             count++;
             func(count, max);
+            if (count == max)
+            {
+                return tag;
+            }
         }
         sq = DOTween.Sequence();
         sq.Pause();
@@ -189,7 +193,7 @@ public class MUtilsox
         {
             for (target_count = 0; target_count <= target_count_max; target_count++)
             {
-                ids.Add(min + target_count);
+                ids.Add(Mathf.Min(min, max) + target_count);
             }
 
             for (target_count = 0; target_count < count; target_count++)

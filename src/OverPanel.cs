@@ -446,9 +446,9 @@ public class OverPanel : BasePanel
     public void Click_RankButton()
     {
         playClickSound();
-        // The button is disabled against repeat opens. Only the Google path's delayed callback and
+        // Only the Google path disables the button against repeat opens; its delayed callback and
         // initGCR turn it back on.
-        RankButton.transform.GetComponent<Button>().interactable = false;
+        RankButton.transform.GetComponent<Button>().interactable = GameManager.get.curVersionType != GameManager.VersionType.Google;
 
         switch (GameManager.get.curVersionType)
         {

@@ -146,6 +146,32 @@ public class CoverTests : GameTest
     }
 
     [Fact]
+    public void OnIosTheAchievementsButtonOpensTheAchievementsEachTime()
+    {
+        Launch(GameManager.VersionType.Ios);
+        Play("click RankButton CoverPanel.Click_AchievementsButton", "wait 1");
+        Assert.Contains("UM achievements UI:", Printed("click RankButton CoverPanel.Click_AchievementsButton", "wait 1"));
+    }
+
+    [Fact]
+    public void AFailedSignInIsReportedAndASignOutLetsTheServiceReconnect()
+    {
+        Launch();
+        UM_StandIn.FailNextSignIn();
+        string failed = Printed("click RankButton CoverPanel.Click_AchievementsButton", "wait 1");
+        Assert.Contains("Could not connect.", failed);
+        Assert.False(GameServerManager.Instance.IsWorking);
+        Assert.Contains("UM achievements UI:", Printed("click RankButton CoverPanel.Click_AchievementsButton", "wait 1", "click RankButton CoverPanel.Click_AchievementsButton", "wait 3"));
+
+        GameServerManager.Instance.CloseServer();
+        Play("wait 0.1");
+        Assert.False(GameServerManager.Instance.IsWorking);
+        GameServerManager.Instance.OpenServer();
+        Play("wait 0.1");
+        Assert.True(GameServerManager.Instance.IsWorking);
+    }
+
+    [Fact]
     public void LeaderboardKeepsTheBestScore()
     {
         Launch();

@@ -97,6 +97,8 @@ public class RunTests : GameTest
         StartRun();
         Assert.Equal(1, Game.CurState);
         Assert.True(Game.IsStart);
+        // The landed character casts a shadow.
+        Assert.True(Game.Shadow.GetComponent<MeshRenderer>().material.color.a > 0);
         int first = ItemTile(1, 3);
         HopTo(first);
         int second = ItemTile(first + 1, 3);
@@ -278,6 +280,8 @@ public class RunTests : GameTest
         Assert.Equal("2", over.ScoreText.text);
         Assert.Equal("2", over.BestText.text);
         Assert.DoesNotContain("MediaTitle", Program.Screen());
+        // With no leaderboards here, the rank button stays usable.
+        Assert.DoesNotContain("not interactable", Printed("click RankButton OverPanel.Click_RankButton", "click RankButton OverPanel.Click_RankButton"));
         Play("click HomeButton OverPanel.Click_HomeButton", "wait 6");
         Assert.Contains("panels: Canvas/CoverPanel", Program.Screen());
     }

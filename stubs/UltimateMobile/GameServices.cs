@@ -50,6 +50,12 @@ namespace SA.CrossPlatform.GameServices
 
         static void Sign(UM_PlayerState state, Action<SA_Result> callback)
         {
+            if (state == UM_PlayerState.SIGNED && S.FailSignIn)
+            {
+                S.FailSignIn = false;
+                S.Later(() => callback(new SA_Result("Sign-in failed")));
+                return;
+            }
             S.Later(() => { S.Player.State = state; Debug.Log("UM game service: local player " + state); callback(new SA_Result()); });
         }
     }

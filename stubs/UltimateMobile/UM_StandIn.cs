@@ -1,6 +1,6 @@
 // Stand-in-only controls of the mobile-services plug-in stand-in (SA.*), and the state its services share.
 // Host: RegisterProduct / RegisterAchievement before the game starts. Tests only: PayNextPayment /
-// SucceedNextRestore (nothing in src/ or example/ calls them; without them the store answers unpaid).
+// SucceedNextRestore / FailNextSignIn (nothing in src/ or example/ calls them; without them the store answers unpaid).
 // Everything is cleared on UnityEngine.Host.OnReset.
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace SA.CrossPlatform
         internal static Dictionary<string, long> Scores;
         internal static UM_iTransactionObserver Observer;
         internal static UM_PlayerInfo Player;
-        internal static bool Pay, Restore;
+        internal static bool Pay, Restore, FailSignIn;
         internal static int Transactions;
 
         static UM_StandIn() { Clear(); Host.OnReset += Clear; }
@@ -27,7 +27,7 @@ namespace SA.CrossPlatform
         static void Clear()
         {
             Products = new List<UM_iProduct>(); Owned = new HashSet<string>(); Achievements = new List<UM_iAchievement>();
-            Scores = new Dictionary<string, long>(); Observer = null; Player = new UM_PlayerInfo(); Pay = Restore = false; Transactions = 0;
+            Scores = new Dictionary<string, long>(); Observer = null; Player = new UM_PlayerInfo(); Pay = Restore = FailSignIn = false; Transactions = 0;
         }
 
         /// <summary>Adds a product to the store's list, priced in US dollars.</summary>
@@ -48,6 +48,9 @@ namespace SA.CrossPlatform
 
         /// <summary>Test only: the next restore succeeds (RESTORED for each owned product).</summary>
         public static void SucceedNextRestore() { Restore = true; }
+
+        /// <summary>Test only: the next sign-in fails and the player stays signed out.</summary>
+        public static void FailNextSignIn() { FailSignIn = true; }
 
         internal static void Later(Action action) { Host.RunNextFrame(action); }
     }
