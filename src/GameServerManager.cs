@@ -51,11 +51,17 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
             _InitR(true);
             _InitR = null;
         }
+        LoadAchievements();
+    }
+    /// <summary>
+    /// Also called after each successful UnlockAchievement or IncrementAchievement.
+    /// </summary>
+    void LoadAchievements()
+    {
         UM_GameService.AchievementsClient.Load((result) =>
         {
             if (result.IsSucceeded)
             {
-                // Reloaded after each successful UnlockAchievement or IncrementAchievement.
                 curAchievements = result.Achievements;
             }
         });
@@ -222,12 +228,7 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
         UM_GameService.AchievementsClient.Unlock(AchievementId, (result) => {
             if (result.IsSucceeded)
             {
-                UM_GameService.AchievementsClient.Load((loaded) => {
-                    if (loaded.IsSucceeded)
-                    {
-                        curAchievements = loaded.Achievements;
-                    }
-                });
+                LoadAchievements();
             }
         });
     }
@@ -242,12 +243,7 @@ public class GameServerManager : Singleton_Normal<GameServerManager>
         UM_GameService.AchievementsClient.Increment(AchievementId, numSteps, (result) => {
             if (result.IsSucceeded)
             {
-                UM_GameService.AchievementsClient.Load((loaded) => {
-                    if (loaded.IsSucceeded)
-                    {
-                        curAchievements = loaded.Achievements;
-                    }
-                });
+                LoadAchievements();
             }
         });
     }
