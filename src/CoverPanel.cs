@@ -180,7 +180,7 @@ public class CoverPanel : BasePanel
                     nSelect = nSelect.Insert(24, "1");
                     GameDataManager.gameParam.RolerConfig = nSelect;
                     GameDataManager.Instance.writeData();
-                    if (MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language))
+                    if (MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language))
                     {
                         GiftPanel.transform.Find("Text_Title").GetComponent<Text>().fontSize = 40;
                         GiftPanel.transform.Find("Text_Title").GetComponent<Text>().lineSpacing = 1.25f;
@@ -196,7 +196,7 @@ public class CoverPanel : BasePanel
                     GiftPanel.transform.Find("SugerImage").gameObject.SetActive(false);
                     GiftPanel.transform.Find("RolerImage").gameObject.SetActive(true);
                     GiftPanel.transform.Find("ItemSparkleYellow").transform.localScale = Vector3.one;
-                    MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 3, (a, b) =>
+                    MUtils.Instance.DoBeforeTime(MUtils.DefTag, 3, (a, b) =>
                     {
                         V2Panel.GetComponent<Image>().DOFade(0.6f, 0.4f);
                         GiftPanel.GetComponent<Image>().raycastTarget = true;
@@ -376,7 +376,7 @@ public class CoverPanel : BasePanel
             {
                 AudioController.Instance.SoundPlay("Notfication_Success");
             }
-            MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 1, (a, b) =>
+            MUtils.Instance.DoBeforeTime(MUtils.DefTag, 1, (a, b) =>
             {
                 GameManager.get.CheckAchievements();
             });
@@ -501,7 +501,7 @@ public class CoverPanel : BasePanel
 
             if (GameDataManager.gameParam.isFirstRestart == true)
             {
-                MapSelectPanel.transform.Find("SugerPanel").Find("Tip").GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 27 : 40;
+                MapSelectPanel.transform.Find("SugerPanel").Find("Tip").GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 27 : 40;
                 MapSelectPanel.transform.Find("SugerPanel").Find("Tip").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_Scene_A"];
                 MapSelectPanel.transform.Find("SugerPanel").Find("Tip").GetComponent<Text>().color = Color.white;
                 MapSelectPanel.transform.Find("SugerPanel").Find("Tip").GetComponent<Text>().DOFade(0, 1).SetDelay(2);
@@ -549,7 +549,7 @@ public class CoverPanel : BasePanel
                     }
                     else
                     {
-                        if (MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language))
+                        if (MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language))
                         {
                             _iTEM.transform.Find("Tip").GetComponent<Text>().fontSize = 25;
                             _iTEM.transform.Find("Tip").GetComponent<Text>().lineSpacing = 1.35f;
@@ -1100,7 +1100,7 @@ public class CoverPanel : BasePanel
                 if (GameServerManager.Instance.IsWorking)
                 {
                     GameServerManager.Instance.ShowAchievements();
-                    MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 2.0f, (a, b) =>
+                    MUtils.Instance.DoBeforeTime(MUtils.DefTag, 2.0f, (a, b) =>
                     {
                         RankButton.transform.GetComponent<Button>().interactable = true;
                     });
@@ -1263,7 +1263,7 @@ public class CoverPanel : BasePanel
         isJoyOpen = false;
         GameDataManager.gameParam.isChangedJoystickType = true;
         GameDataManager.Instance.writeData();
-        MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 0.2f, (a, b) => {
+        MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.2f, (a, b) => {
             JoySelectPanel.GetComponent<CanvasGroup>().DOKill(false);
             JoySelectPanel.GetComponent<CanvasGroup>().alpha = 1;
             JoySelectPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
@@ -1450,7 +1450,7 @@ public class CoverPanel : BasePanel
         GiftPanel.transform.Find("ItemSparkleYellow").transform.localScale = Vector3.one * 0.7f;
         GiftPanel.transform.Find("SugerImage").Find("Text").GetComponent<Text>().text = "+" + _sg.ToString();
         GameDataManager.gameParam.curSuger += _sg;
-        MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 3, (a, b) =>
+        MUtils.Instance.DoBeforeTime(MUtils.DefTag, 3, (a, b) =>
         {
             V2Panel.GetComponent<Image>().DOFade(0.6f, 0.4f);
             GiftPanel.GetComponent<Image>().raycastTarget = true;

@@ -128,7 +128,7 @@ public class GameDataManager
 
         // The saved language is replaced by the system language on every load that reads
         // preferences.
-        gameParam.language = MUtilsox.Instance.getSysLanguage();
+        gameParam.language = MUtils.Instance.getSysLanguage();
     }
 
     public void clearData()

@@ -391,7 +391,7 @@ public class GameManager : MonoBehaviour
         {
             // The roler is dropped in after the camera move: 3.1 s on first launch, 2.1 s
             // otherwise.
-            MUtilsox.Instance.DoBeforeTime("CoverRoler", isFirst ? 3.1f : 2.1f, (int a, int b) =>
+            MUtils.Instance.DoBeforeTime("CoverRoler", isFirst ? 3.1f : 2.1f, (int a, int b) =>
             {
                 ChangeRoler(true, true);
                 // The squash at 1.75 * JumpSpeed is timed to the landing of the 1.8 * JumpSpeed
@@ -1203,7 +1203,7 @@ public class GameManager : MonoBehaviour
                 });
             });
 
-            MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, JumpSpeed * 1.2f, (int a, int b) =>
+            MUtils.Instance.DoBeforeTime(MUtils.DefTag, JumpSpeed * 1.2f, (int a, int b) =>
             {
                 // The flight starts from the map's current tile position rather than the
                 // character's transform, so it begins cleanly after the 1.2 * JumpSpeed delay.
@@ -1546,19 +1546,19 @@ public class GameManager : MonoBehaviour
     {
         switch (rwl){
             case "Left":
-                MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 0.3f, (int a, int b) =>
+                MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.3f, (int a, int b) =>
                 {
                     TipPanel.transform.Find("Start_Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_1"];
                 });
                 break;
             case "Right":
-                MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 0.3f, (int a, int b) =>
+                MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.3f, (int a, int b) =>
                 {
                     TipPanel.transform.Find("Start_Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_2"];
                 });
                 break;
             case "Center":
-                MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 0.3f, (int a, int b) =>
+                MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.3f, (int a, int b) =>
                 {
                     TipPanel.transform.Find("Start_Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_3"];
                 });
@@ -1863,7 +1863,7 @@ public class GameManager : MonoBehaviour
                     inGuid = 6;
                     TipPanel.transform.Find("Start_Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_0"];
                     // This plays a three-step countdown: Ready, GO, then hide the text.
-                    MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 0.9f, (int a, int b) =>
+                    MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.9f, (int a, int b) =>
                     {
                         TipPanel.transform.Find("Start_Text").gameObject.SetActive(true);
                         string s = "";
@@ -1881,7 +1881,7 @@ public class GameManager : MonoBehaviour
                                 break;
                         }
                         // Texts for Big5 languages use a smaller font size.
-                        TipPanel.transform.Find("Start_Text").GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 80 : 200;
+                        TipPanel.transform.Find("Start_Text").GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 80 : 200;
                         TipPanel.transform.Find("Start_Text").GetComponent<Text>().text = s;
                     },3);
                 }
@@ -2070,10 +2070,10 @@ public class GameManager : MonoBehaviour
         RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("CancelButton").Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["OverPanel_Life_Quit"];
         RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("FreeButton").Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["OverPanel_Life_Open"];
 
-        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("Title_Text").GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
-        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("MediaButton").Find("Text").GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
-        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("CancelButton").Find("Text").GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
-        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("FreeButton").Find("Text").GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
+        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("Title_Text").GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
+        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("MediaButton").Find("Text").GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
+        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("CancelButton").Find("Text").GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
+        RelivePanel.transform.Find("BGPanel").Find("BasePanel").Find("FreeButton").Find("Text").GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 100;
 
         if (isFree)
         {
@@ -2732,7 +2732,7 @@ public class GameManager : MonoBehaviour
         });
 
         // The gift box is removed after 5 s, whatever stage its animation is in.
-        MUtilsox.Instance.DoBeforeTime("gift", 5f, (int a, int b) =>
+        MUtils.Instance.DoBeforeTime("gift", 5f, (int a, int b) =>
         {
             Destroy(gb);
         });

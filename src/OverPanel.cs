@@ -134,7 +134,7 @@ public class OverPanel : BasePanel
         MediaOK.GetComponent<Text>().text = TextDataManager.Instance.TextDict["OverPanel_Gift_Open"];
         MediaCancel.GetComponent<Text>().text = TextDataManager.Instance.TextDict["OverPanel_Gift_Quit"];
         // Big5 languages get wider line spacing and smaller fonts in the gift dialog.
-        if (MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language))
+        if (MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language))
         {
             MediaTitle.GetComponent<Text>().lineSpacing = 1.5f;
         }
@@ -142,9 +142,9 @@ public class OverPanel : BasePanel
         {
             MediaTitle.GetComponent<Text>().lineSpacing = 1.2f;
         }
-        MediaTitle.GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 55;
-        MediaOK.GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 74;
-        MediaCancel.GetComponent<Text>().fontSize = MUtilsox.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 74;
+        MediaTitle.GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 55;
+        MediaOK.GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 74;
+        MediaCancel.GetComponent<Text>().fontSize = MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language) ? 50 : 74;
 
         // The tip and the plus badge start fully transparent and are faded in later.
         TipText.GetComponent<Text>().color = new Color(1, 1, 1, 0);
@@ -466,7 +466,7 @@ public class OverPanel : BasePanel
                 if (Singleton_Normal<GameServerManager>.Instance.IsWorking)
                 {
                     Singleton_Normal<GameServerManager>.Instance.ShowAllLeaderBoards();
-                    MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 2.0f, delegate (int a, int b)
+                    MUtils.Instance.DoBeforeTime(MUtils.DefTag, 2.0f, delegate (int a, int b)
                     {
                         RankButton.transform.GetComponent<Button>().interactable = true;
                     });
@@ -630,7 +630,7 @@ public class OverPanel : BasePanel
                     MediaText.transform.DOScale(1f, 0.4f).SetEase(Ease.OutBounce);
                     // From this delayed callback the dialog closes and the reward is added to
                     // curSuger with the same count-up as the round's own candy.
-                    MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 1.1f, delegate (int a, int b)
+                    MUtils.Instance.DoBeforeTime(MUtils.DefTag, 1.1f, delegate (int a, int b)
                     {
                         _isAdsTap = false;
                         HideRAD();

@@ -175,11 +175,11 @@ public class PartsTests : GameTest
     {
         List<(int, int)> once = new List<(int, int)>(), onceNow = new List<(int, int)>(), three = new List<(int, int)>(),
             threeNow = new List<(int, int)>(), forever = new List<(int, int)>();
-        MUtilsox.Instance.DoBeforeTime("once", 0.5f, (c, m) => once.Add((c, m)));
-        MUtilsox.Instance.DoBeforeTime("onceNow", 0.5f, (c, m) => onceNow.Add((c, m)), false, true);
-        MUtilsox.Instance.DoBeforeTime("three", 0.5f, (c, m) => three.Add((c, m)), 3);
-        MUtilsox.Instance.DoBeforeTime("threeNow", 0.5f, (c, m) => threeNow.Add((c, m)), 3, true);
-        MUtilsox.Instance.DoBeforeTime("forever", 0.5f, (c, m) => forever.Add((c, m)), true);
+        MUtils.Instance.DoBeforeTime("once", 0.5f, (c, m) => once.Add((c, m)));
+        MUtils.Instance.DoBeforeTime("onceNow", 0.5f, (c, m) => onceNow.Add((c, m)), false, true);
+        MUtils.Instance.DoBeforeTime("three", 0.5f, (c, m) => three.Add((c, m)), 3);
+        MUtils.Instance.DoBeforeTime("threeNow", 0.5f, (c, m) => threeNow.Add((c, m)), 3, true);
+        MUtils.Instance.DoBeforeTime("forever", 0.5f, (c, m) => forever.Add((c, m)), true);
         Assert.Equal(new[] { (1, 1) }, onceNow);
         Assert.Equal(new[] { (1, 3) }, threeNow);
         Assert.Empty(once);
@@ -195,11 +195,11 @@ public class PartsTests : GameTest
     public void KillDoBeforeTimeStopsOnlyItsTimer()
     {
         int a = 0, b = 0;
-        string tagA = MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 0.5f, (c, m) => a++, true);
-        string tagB = MUtilsox.Instance.DoBeforeTime(MUtilsox.DefTag, 0.5f, (c, m) => b++, true);
+        string tagA = MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.5f, (c, m) => a++, true);
+        string tagB = MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.5f, (c, m) => b++, true);
         Assert.NotEqual(tagA, tagB);
         Play("wait 1.1");
-        MUtilsox.Instance.KillDoBeforeTime(tagA);
+        MUtils.Instance.KillDoBeforeTime(tagA);
         Play("wait 1");
         Assert.Equal(2, a);
         Assert.Equal(4, b);
@@ -208,16 +208,16 @@ public class PartsTests : GameTest
     [Fact]
     public void RandomIntListDrawsDistinctNumbers()
     {
-        Assert.Null(MUtilsox.Instance.getRandomIntList(1, 3, 4));
+        Assert.Null(MUtils.Instance.getRandomIntList(1, 3, 4));
         UnityEngine.Random.InitState(7);
-        List<int> sorted = MUtilsox.Instance.getRandomIntList(1, 5, 5, true);
+        List<int> sorted = MUtils.Instance.getRandomIntList(1, 5, 5, true);
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, sorted);
 
         // Without isDec the numbers come in the reverse of their draw order.
         UnityEngine.Random.InitState(7);
-        int first = MUtilsox.Instance.getRandomIntList(1, 9, 1)[0];
+        int first = MUtils.Instance.getRandomIntList(1, 9, 1)[0];
         UnityEngine.Random.InitState(7);
-        List<int> drawn = MUtilsox.Instance.getRandomIntList(1, 9, 4);
+        List<int> drawn = MUtils.Instance.getRandomIntList(1, 9, 4);
         Assert.Equal(4, drawn.Distinct().Count());
         Assert.All(drawn, n => Assert.InRange(n, 1, 9));
         Assert.Equal(first, drawn[3]);
@@ -226,10 +226,10 @@ public class PartsTests : GameTest
     [Fact]
     public void GetDegree2DMeasuresFromTheXAxis()
     {
-        Assert.Equal(90f, MUtilsox.Instance.GetDegree2D(new Vector2(0, 0), new Vector2(0, 1)), 3);
-        Assert.Equal(0f, MUtilsox.Instance.GetDegree2D(new Vector2(0, 0), new Vector2(1, 0)), 3);
-        Assert.Equal(180f, MUtilsox.Instance.GetDegree2D(new Vector2(0, 0), new Vector2(-1, 0)), 3);
-        Assert.Equal(-45f, MUtilsox.Instance.GetDegree2D(new Vector2(2, 3), new Vector2(3, 2)), 3);
+        Assert.Equal(90f, MUtils.Instance.GetDegree2D(new Vector2(0, 0), new Vector2(0, 1)), 3);
+        Assert.Equal(0f, MUtils.Instance.GetDegree2D(new Vector2(0, 0), new Vector2(1, 0)), 3);
+        Assert.Equal(180f, MUtils.Instance.GetDegree2D(new Vector2(0, 0), new Vector2(-1, 0)), 3);
+        Assert.Equal(-45f, MUtils.Instance.GetDegree2D(new Vector2(2, 3), new Vector2(3, 2)), 3);
     }
 
     [Theory]
@@ -248,8 +248,8 @@ public class PartsTests : GameTest
     public void SystemLanguageGivesItsCodeAndBig5(SystemLanguage language, string code, bool big5)
     {
         Application.systemLanguage = language;
-        Assert.Equal(code, MUtilsox.Instance.getSysLanguage());
-        Assert.Equal(big5, MUtilsox.Instance.isLanguageBig5(code));
+        Assert.Equal(code, MUtils.Instance.getSysLanguage());
+        Assert.Equal(big5, MUtils.Instance.isLanguageBig5(code));
     }
 
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Holds the tagged DOTween timers plus small random, angle, language and store helpers; use it
 /// through Instance.
 /// </summary>
-public class MUtilsox
+public class MUtils
 {
     #region 时间回调队列
     public delegate void CustomFunction_DBT(int count, int max);
@@ -156,17 +156,17 @@ public class MUtilsox
 
     #endregion
 
-    private static MUtilsox _instance;
+    private static MUtils _instance;
     /// <summary>
     /// TweenerList is only created here, so timers need the object returned by Instance.
     /// </summary>
-    public static MUtilsox Instance
+    public static MUtils Instance
     {
         get
         {
             if (_instance == null)
             {
-                _instance = new MUtilsox();
+                _instance = new MUtils();
                 _instance.TweenerList = new List<SeqEnum>();
             }
             return _instance;
