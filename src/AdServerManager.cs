@@ -36,7 +36,7 @@ public class AdServerManager
     }
 
 
-    private System.Collections.Generic.Dictionary<string, bool> placements = new System.Collections.Generic.Dictionary<string, bool>();
+    private Dictionary<string, bool> placements = new Dictionary<string, bool>();
     private string strategyId_Noraml =  "145";
     private string strategyId_RewAds = "135";
 

@@ -28,8 +28,7 @@ public class UIPanelInfo : ISerializationCallbackReceiver
 	public void OnAfterDeserialize()
 	{
 		// Throws if panelTypeString is null or not an exact UIPanelType name.
-		UIPanelType res = (UIPanelType)Enum.Parse(typeof(UIPanelType), panelTypeString);
-		panelType		= res;
+		panelType		= (UIPanelType)Enum.Parse(typeof(UIPanelType), panelTypeString);
 	}
 	public void OnBeforeSerialize()
 	{

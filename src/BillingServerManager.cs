@@ -32,8 +32,7 @@ public class BillingServerManager {
             {
                 Debug.Log("product.Id: " + product.Id);
                 Debug.Log("product.Price: " + product.Price);
-                Debug.Log("p" +
-                    "roduct.PriceInMicros: " + product.PriceInMicros);
+                Debug.Log("product.PriceInMicros: " + product.PriceInMicros);
                 Debug.Log("product.Title: " + product.Title);
                 Debug.Log("product.Description: " + product.Description);
                 Debug.Log("product.PriceCurrencyCode: " + product.PriceCurrencyCode);

@@ -144,7 +144,7 @@ public class CoverPanel : BasePanel
         ItemButton.GetComponent<Image>().color = new Color(1, 1, 1, 0);
         GiftButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(90, 100);
         GiftButton.GetComponent<Button>().interactable = false;
-        GiftButton.transform.DOKill(false);
+        GiftButton.transform.DOKill();
 
         RolerButton.GetComponent<Image>().color = new Color(1, 1, 1, 0);
         RankButton.GetComponent<Image>().color = new Color(1, 1, 1, 0);
@@ -431,7 +431,7 @@ public class CoverPanel : BasePanel
                 RankButton.SetActive(true);
                 SafeButton.SetActive(true);
                 SetupButton.SetActive(true);
-                ItemButton.GetComponent<Image>().DOKill(false);
+                ItemButton.GetComponent<Image>().DOKill();
                 ItemButton.GetComponent<Image>().DOFade(0, 0.25f).OnComplete(() => {
                     ItemButton.GetComponent<RectTransform>().localScale = new Vector3(0.5f, -0.5f, 0.5f);
                     ItemButton.GetComponent<Image>().DOFade(0.5f, 0.3f).SetDelay(0.15f);
@@ -449,7 +449,7 @@ public class CoverPanel : BasePanel
                 RolerButton.transform.Find("Mark").gameObject.SetActive(false);
                 RankButton.transform.Find("Mark").gameObject.SetActive(false);
                 SetupButton.transform.Find("Mark").gameObject.SetActive(false);
-                ItemButton.GetComponent<Image>().DOKill(false);
+                ItemButton.GetComponent<Image>().DOKill();
                 ItemButton.GetComponent<Image>().DOFade(0, 0.3f).SetDelay(0.1f).OnComplete(() => {
                     ItemButton.GetComponent<RectTransform>().localScale = new Vector3(0.5f, 0.5f, 0.5f);
                     ItemButton.GetComponent<Image>().DOFade(0.2f, 0.3f).SetDelay(0.15f);
@@ -468,7 +468,7 @@ public class CoverPanel : BasePanel
         {
             SelectPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
             GetComponent<CanvasGroup>().blocksRaycasts = false;
-            ItemButton.GetComponent<Image>().DOKill(false);
+            ItemButton.GetComponent<Image>().DOKill();
             ItemButton.GetComponent<Image>().DOFade(0, 0.3f).SetDelay(0.1f).OnComplete(() => {
                 ItemButton.GetComponent<RectTransform>().rotation = Quaternion.identity;
                 ItemButton.GetComponent<RectTransform>().localScale = new Vector3(0.5f, 0.5f, 0.5f);
@@ -507,14 +507,14 @@ public class CoverPanel : BasePanel
                 MapSelectPanel.transform.Find("SugerPanel").Find("Tip").GetComponent<Text>().DOFade(0, 1).SetDelay(2);
             }
             MapSelectPanel.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["MapPanel_Tap"];
-            MapSelectPanel.transform.GetComponent<CanvasGroup>().DOKill(false);
+            MapSelectPanel.transform.GetComponent<CanvasGroup>().DOKill();
             MapSelectPanel.transform.GetComponent<CanvasGroup>().alpha = 0;
             MapSelectPanel.SetActive(true);
             MapSelectPanel.transform.GetComponent<CanvasGroup>().DOFade(1, 0.8f);
         }
         else if (GameManager.get.CurState == 3)//游戏中
         {
-            ItemButton.GetComponent<Image>().DOKill(false);
+            ItemButton.GetComponent<Image>().DOKill();
             SelectPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
             ItemButton.GetComponent<Image>().DOFade(0, 0.3f).SetDelay(0.15f).OnComplete(() => {
                 ItemButton.GetComponent<RectTransform>().rotation = Quaternion.identity;
@@ -532,7 +532,7 @@ public class CoverPanel : BasePanel
         for (int i = 0; i < MapSelectPanel.transform.Find("ButtonView").transform.childCount; i++)
         {
             GameObject _iTEM = MapSelectPanel.transform.Find("ButtonView").transform.Find(i.ToString()).gameObject;
-            _iTEM.transform.DOKill(false);
+            _iTEM.transform.DOKill();
             _iTEM.transform.localScale = Vector3.one;
             _iTEM.transform.Find("VFX_Ring").gameObject.SetActive(false);
             switch (GameManager.get.ALLSceneUnlockParam[i][0])
@@ -592,7 +592,7 @@ public class CoverPanel : BasePanel
         GiftButton.GetComponent<RectTransform>().DOAnchorPosY(100, 0.4f).SetDelay(0.5f);
         updateSugerInSugerInfo();
         updateRoler();
-        ItemButton.GetComponent<Image>().DOKill(false);
+        ItemButton.GetComponent<Image>().DOKill();
         ItemButton.GetComponent<Image>().DOFade(0, 0.4f).SetDelay(0.1f).OnComplete(() => {
             ItemButton.GetComponent<RectTransform>().rotation = Quaternion.Euler(new Vector3(0, 0, 150));
             ItemButton.GetComponent<Image>().DOFade(0.2f, 0.3f).SetDelay(0.15f);
@@ -1184,7 +1184,7 @@ public class CoverPanel : BasePanel
         }
         else
         {
-            SetupPanel.GetComponent<CanvasGroup>().DOKill(false);
+            SetupPanel.GetComponent<CanvasGroup>().DOKill();
             SetupPanel.GetComponent<CanvasGroup>().alpha = 1;
             SetupPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
             SetupPanel.GetComponent<CanvasGroup>().DOFade(0, 0.2f).OnComplete(() => {
@@ -1264,7 +1264,7 @@ public class CoverPanel : BasePanel
         GameDataManager.gameParam.isChangedJoystickType = true;
         GameDataManager.Instance.writeData();
         MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.2f, (a, b) => {
-            JoySelectPanel.GetComponent<CanvasGroup>().DOKill(false);
+            JoySelectPanel.GetComponent<CanvasGroup>().DOKill();
             JoySelectPanel.GetComponent<CanvasGroup>().alpha = 1;
             JoySelectPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
             JoySelectPanel.GetComponent<CanvasGroup>().DOFade(0, 0.2f).OnComplete(() => {
@@ -1430,7 +1430,7 @@ public class CoverPanel : BasePanel
         GiftPanel.transform.Find("Text_Title").GetComponent<Text>().text = "";
         GiftPanel.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SugarPanel_Tap"];
         playClickSound();
-        GiftButton.transform.DOKill(false);
+        GiftButton.transform.DOKill();
         GiftButton.transform.rotation = Quaternion.identity;
         GiftButton.GetComponent<Button>().interactable = false;
         V2Panel.GetComponent<Image>().raycastTarget = true;
@@ -1482,7 +1482,7 @@ public class CoverPanel : BasePanel
                 AudioController.Instance.SoundPlay("Choose", 0.7f);
             }
         }
-        V2Panel.GetComponent<Image>().DOKill(false);
+        V2Panel.GetComponent<Image>().DOKill();
         V2Panel.GetComponent<Image>().DOFade(0, 0.2f).OnComplete(() => {
             RefGiftTime();
             _isOpened = false;
@@ -1565,7 +1565,7 @@ public class CoverPanel : BasePanel
                 AudioController.Instance.SoundPlay("Button", 0.6f);
             }
             MapSelectPanel.transform.Find("ButtonView").transform.Find(_s.ToString()).transform.Find("VFX_Ring").gameObject.SetActive(true);
-            MapSelectPanel.transform.GetComponent<CanvasGroup>().DOKill(false);
+            MapSelectPanel.transform.GetComponent<CanvasGroup>().DOKill();
             MapSelectPanel.transform.GetComponent<CanvasGroup>().DOFade(0, 0.4f).OnComplete(() => {
                 GameDataManager.gameParam.curSenceIndex = index;
                 GameManager.get.Click_COVER_PLAY();
@@ -1588,7 +1588,7 @@ public class CoverPanel : BasePanel
             {
                 AudioController.Instance.SoundPlay("Choose", 0.6f);
             }
-            _iTEM.transform.DOKill(false);
+            _iTEM.transform.DOKill();
             _iTEM.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
                 _iTEM.transform.DOScale(1, 0.2f);
             });
@@ -1617,7 +1617,7 @@ public class CoverPanel : BasePanel
         {
             AudioController.Instance.SoundPlay("Button", 0.6f);
         }
-        MapSelectPanel.transform.GetComponent<CanvasGroup>().DOKill(false);
+        MapSelectPanel.transform.GetComponent<CanvasGroup>().DOKill();
         MapSelectPanel.transform.GetComponent<CanvasGroup>().DOFade(0, 0.4f).OnComplete(() => {
             MapSelectPanel.SetActive(false);
         });

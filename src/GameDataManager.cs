@@ -53,7 +53,7 @@ public class GameDataManager
         public int GraphicQuality = 2;
     }
 
-    public static GameDataManager.@_gameData gameParam;
+    public static _gameData gameParam;
 
     public static GameDataManager Instance
     {
@@ -70,7 +70,7 @@ public class GameDataManager
         // Every public field of _gameData is saved under its own name as the key. Only int, float,
         // string and bool fields are written, with bools stored as 1 or 0. gameParam must be
         // loaded first.
-        foreach (FieldInfo field in typeof(GameDataManager._gameData).GetFields())
+        foreach (FieldInfo field in typeof(_gameData).GetFields())
         {
             if (field.FieldType.Equals(typeof(int)))
             {
@@ -100,7 +100,7 @@ public class GameDataManager
         }
 
         gameParam = new _gameData();
-        foreach (FieldInfo field in typeof(GameDataManager._gameData).GetFields())
+        foreach (FieldInfo field in typeof(_gameData).GetFields())
         {
             // Fields with no saved key keep their defaults from _gameData, so newly added fields
             // start at those values.

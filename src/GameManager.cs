@@ -399,7 +399,7 @@ public class GameManager : MonoBehaviour
                 _coverRoler.transform.DOScaleY(0.8f, 0.15f).SetDelay(JumpSpeed * 1.75f);
                 _coverRoler.transform.DOScaleX(1.2f, 0.16f).SetDelay(JumpSpeed * 1.75f);
                 _coverRoler.transform.DOScaleZ(1.2f, 0.16f).SetDelay(JumpSpeed * 1.75f);
-                _coverRoler.transform.DOMoveY(0, JumpSpeed * 1.8f, false).OnComplete(() =>
+                _coverRoler.transform.DOMoveY(0, JumpSpeed * 1.8f).OnComplete(() =>
                 {
                     if (GameDataManager.gameParam.isSound)
                     {
@@ -1207,7 +1207,7 @@ public class GameManager : MonoBehaviour
             {
                 // The flight starts from the map's current tile position rather than the
                 // character's transform, so it begins cleanly after the 1.2 * JumpSpeed delay.
-                Vector3 V = (Vector3)MapManager.get.MapV4Data[MapManager.get.CurIndex];
+                Vector3 V = MapManager.get.MapV4Data[MapManager.get.CurIndex];
                 _curRoler.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
                 Instantiate(VFX_SP,RolerContent.transform.position, Quaternion.identity,transform);
                 float SpSpeed = fly_Begin(V);
@@ -1650,7 +1650,7 @@ public class GameManager : MonoBehaviour
 
                 if (rwl == "Center")
                 {
-                    (TipPanel.transform.Find("Joy_B").Find("Center")).transform.GetComponent<CanvasGroup>().alpha = 1;
+                    TipPanel.transform.Find("Joy_B").Find("Center").transform.GetComponent<CanvasGroup>().alpha = 1;
 
                     _S.Append(
                         TipPanel.transform.Find("Joy_B").Find("Center").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
@@ -2153,7 +2153,7 @@ public class GameManager : MonoBehaviour
             {
                 _isFly = true;
                 GameDataManager.gameParam.maxFly++;
-                Vector3 V = (Vector3)MapManager.get.MapV4Data[MapManager.get.CurIndex];
+                Vector3 V = MapManager.get.MapV4Data[MapManager.get.CurIndex];
                 RolerContent.transform.position = new Vector3(V.x, -80, RolerContent.transform.position.z);
                 _curRoler.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
                 fly_Begin(V);

@@ -102,7 +102,7 @@ public class MapManager : MonoBehaviour
             AddCube(GuidDirs[i], true, false);
         }
         Grow(false);
-        return (Vector3)MapV4Data[0];
+        return MapV4Data[0];
     }
 
     private void ClearMap()
@@ -152,7 +152,7 @@ public class MapManager : MonoBehaviour
         Vector3 P = BeginPos;
         if (index > 0)
         {
-            P = (Vector3)MapV4Data[index - 1];
+            P = MapV4Data[index - 1];
             P.x += CubeSize;
             P.z += dir * CubeSize;
         }
@@ -389,7 +389,7 @@ public class MapManager : MonoBehaviour
         {
             _tip = Instantiate(Tip_Pref, transform);
         }
-        Vector3 P = (Vector3)MapV4Data[GuidCubeIndex[step]];
+        Vector3 P = MapV4Data[GuidCubeIndex[step]];
         P.y += 12;
         _tip.transform.DOKill();
         _tip.transform.position = P;

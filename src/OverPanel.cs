@@ -179,9 +179,9 @@ public class OverPanel : BasePanel
             GameDataManager.gameParam.maxDis = GameDataManager.gameParam.curDis;
             ScoreText.color = new Color(2.35353541f, 0.196078435f, 0.196078435f);
             ScoreText.DOColor(Color.yellow, 2f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
-            if (Singleton_Normal<GameServerManager>.Instance.IsWorking)
+            if (GameServerManager.Instance.IsWorking)
             {
-                Singleton_Normal<GameServerManager>.Instance.SubmitScore("YOUR_LEADERBOARD_ID_DISTANCE", GameDataManager.gameParam.maxDis);
+                GameServerManager.Instance.SubmitScore("YOUR_LEADERBOARD_ID_DISTANCE", GameDataManager.gameParam.maxDis);
             }
         }
         else
@@ -221,9 +221,9 @@ public class OverPanel : BasePanel
         if (GameDataManager.gameParam.maxSuger < GameDataManager.gameParam.curSuger)
         {
             GameDataManager.gameParam.maxSuger = GameDataManager.gameParam.curSuger;
-            if (Singleton_Normal<GameServerManager>.Instance.IsWorking)
+            if (GameServerManager.Instance.IsWorking)
             {
-                Singleton_Normal<GameServerManager>.Instance.SubmitScore("YOUR_LEADERBOARD_ID_SUGAR", GameDataManager.gameParam.maxSuger);
+                GameServerManager.Instance.SubmitScore("YOUR_LEADERBOARD_ID_SUGAR", GameDataManager.gameParam.maxSuger);
             }
         }
 
@@ -404,7 +404,7 @@ public class OverPanel : BasePanel
     {
         if (GameDataManager.gameParam.isSound)
         {
-            Singleton_Normal<AudioController>.Instance.SoundPlay("Button",0.6f);
+            AudioController.Instance.SoundPlay("Button",0.6f);
         }
     }
 
@@ -419,13 +419,13 @@ public class OverPanel : BasePanel
         {
             if (GameDataManager.gameParam.maxDis > 0)
             {
-                Singleton_Normal<GameServerManager>.Instance.SubmitScore("YOUR_LEADERBOARD_ID_DISTANCE", GameDataManager.gameParam.maxDis);
+                GameServerManager.Instance.SubmitScore("YOUR_LEADERBOARD_ID_DISTANCE", GameDataManager.gameParam.maxDis);
             }
             if (GameDataManager.gameParam.maxSuger > 0)
             {
-                Singleton_Normal<GameServerManager>.Instance.SubmitScore("YOUR_LEADERBOARD_ID_SUGAR", GameDataManager.gameParam.maxSuger);
+                GameServerManager.Instance.SubmitScore("YOUR_LEADERBOARD_ID_SUGAR", GameDataManager.gameParam.maxSuger);
             }
-            Singleton_Normal<GameServerManager>.Instance.ShowAllLeaderBoards();
+            GameServerManager.Instance.ShowAllLeaderBoards();
         }
         else
         {
@@ -453,9 +453,9 @@ public class OverPanel : BasePanel
         switch (GameManager.get.curVersionType)
         {
             case GameManager.VersionType.Ios:
-                if (Singleton_Normal<GameServerManager>.Instance.IsWorking)
+                if (GameServerManager.Instance.IsWorking)
                 {
-                    Singleton_Normal<GameServerManager>.Instance.ShowAllLeaderBoards();
+                    GameServerManager.Instance.ShowAllLeaderBoards();
                 }
                 else
                 {
@@ -463,9 +463,9 @@ public class OverPanel : BasePanel
                 }
                 break;
             case GameManager.VersionType.Google:
-                if (Singleton_Normal<GameServerManager>.Instance.IsWorking)
+                if (GameServerManager.Instance.IsWorking)
                 {
-                    Singleton_Normal<GameServerManager>.Instance.ShowAllLeaderBoards();
+                    GameServerManager.Instance.ShowAllLeaderBoards();
                     MUtils.Instance.DoBeforeTime(MUtils.DefTag, 2.0f, delegate (int a, int b)
                     {
                         RankButton.transform.GetComponent<Button>().interactable = true;
@@ -475,7 +475,7 @@ public class OverPanel : BasePanel
                 {
                     // When the server is not working, OpenServer is called with initGCR as its
                     // callback.
-                    Singleton_Normal<GameServerManager>.Instance.OpenServer(this.initGCR);
+                    GameServerManager.Instance.OpenServer(initGCR);
                 }
                 break;
             case GameManager.VersionType.Taptap:
@@ -610,13 +610,13 @@ public class OverPanel : BasePanel
         {
             MediaBasePanel.GetComponent<CanvasGroup>().DOFade(0f, 0.5f);
 
-            MediaImageA.transform.DOShakeRotation(0.7f, (float)UnityEngine.Random.Range(5, 9), UnityEngine.Random.Range(15, 22), 90, true).SetDelay(0.3f).OnComplete(delegate
+            MediaImageA.transform.DOShakeRotation(0.7f, UnityEngine.Random.Range(5, 9), UnityEngine.Random.Range(15, 22), 90, true).SetDelay(0.3f).OnComplete(delegate
             {
                 MediaImageA.transform.DOScale(1.1f, 0.15f).SetDelay(0.05f).OnComplete(delegate
                 {
                     if (GameDataManager.gameParam.isSound)
                     {
-                        Singleton_Normal<AudioController>.Instance.SoundPlay("VFX_GiftBoxOpen",0.6f, 1.2f);
+                        AudioController.Instance.SoundPlay("VFX_GiftBoxOpen",0.6f, 1.2f);
                     }
                     MediaImageA.SetActive(false);
                     MediaImageB.SetActive(true);
