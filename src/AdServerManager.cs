@@ -64,12 +64,12 @@ public class AdServerManager
     /// <summary>
     /// 显示奖励广告
     /// </summary>
-    public void ShowAd_Reward(CustomFunction_Rewarded _cr)
+    public void ShowAd_Reward(CustomFunction_Rewarded calfun)
     {
         // Cleared so that Hide reports only a finish from this show.
         _isRADFinsh = false;
-        _RewardR = _cr;
-        // When no ad is available nothing is shown and _cr is not called here. A newer call
+        _RewardR = calfun;
+        // When no ad is available nothing is shown and calfun is not called here. A newer call
         // replaces a callback that is still waiting.
         if (isRewardAdReady())
         {
@@ -89,24 +89,24 @@ public class AdServerManager
     }
 
 
-    private void HandleOnRewardLoaded(string strategyIds)
+    private void HandleOnRewardLoaded(string strategyId)
     {
-        placements[strategyIds] = true;
+        placements[strategyId] = true;
     }
 
     bool _isRADFinsh;
-    private void HandleOnReward_Finsh(string strategyIds)
+    private void HandleOnReward_Finsh(string strategyId)
     {
         _isRADFinsh = true;
     }
-    private void HandleOnReward_ShowSuccess(string strategyIds)
+    private void HandleOnReward_ShowSuccess(string strategyId)
     {
        
     }
 
-    private void HandleOnReward_Fail(string strategyIds)
+    private void HandleOnReward_Fail(string strategyId)
     {
-        // Fail and Hide each clear _RewardR after calling it, so _cr runs at most once per show.
+        // Fail and Hide each clear _RewardR after calling it, so calfun runs at most once per show.
         if (_RewardR != null)
         {
             _RewardR(false);
@@ -114,7 +114,7 @@ public class AdServerManager
         }
     }
 
-    private void HandleOnReward_Hide(string strategyIds)
+    private void HandleOnReward_Hide(string strategyId)
     {
         if (_RewardR == null) return;
         // True only if HandleOnReward_Finsh ran before the ad closed.

@@ -250,7 +250,7 @@ public class CoverPanel : BasePanel
         }
     }
 
-    void removeAdsR(string id, bool isR)
+    void purchaseR(string id, bool isR)
     {
         print("最后反馈:" + id + isR.ToString());
         switch (id)
@@ -389,7 +389,7 @@ public class CoverPanel : BasePanel
         {
             if (id == "removeads_01")
             {
-                removeAdsR("Rstore", true);
+                purchaseR("Rstore", true);
             }
             else
             {
@@ -1015,7 +1015,7 @@ public class CoverPanel : BasePanel
             Select_BuySugerContent.GetComponent<CanvasGroup>().blocksRaycasts = false;
             if (BillingServerManager.Instance.IsProductActive(childProductIdentifier))
             {
-                BillingServerManager.Instance.AddPurchaseResulCalFun(removeAdsR);
+                BillingServerManager.Instance.AddPurchaseResulCalFun(purchaseR);
                 BillingServerManager.Instance.Buy(childProductIdentifier);
             }
             else
@@ -1039,7 +1039,7 @@ public class CoverPanel : BasePanel
             Select_BuySugerContent.GetComponent<CanvasGroup>().blocksRaycasts = false;
             if (BillingServerManager.Instance.IsProductActive(childProductIdentifier))
             {
-                BillingServerManager.Instance.AddPurchaseResulCalFun(removeAdsR);
+                BillingServerManager.Instance.AddPurchaseResulCalFun(purchaseR);
                 BillingServerManager.Instance.Buy(childProductIdentifier);
             }
             else
@@ -1063,7 +1063,7 @@ public class CoverPanel : BasePanel
             Select_BuySugerContent.GetComponent<CanvasGroup>().blocksRaycasts = false;
             if (BillingServerManager.Instance.IsProductActive(childProductIdentifier))
             {
-                BillingServerManager.Instance.AddPurchaseResulCalFun(removeAdsR);
+                BillingServerManager.Instance.AddPurchaseResulCalFun(purchaseR);
                 BillingServerManager.Instance.Buy(childProductIdentifier);
             }
             else
@@ -1326,7 +1326,7 @@ public class CoverPanel : BasePanel
                 {
                     if (BillingServerManager.Instance.IsProductActive("removeads_01"))
                     {
-                        BillingServerManager.Instance.AddPurchaseResulCalFun(removeAdsR);
+                        BillingServerManager.Instance.AddPurchaseResulCalFun(purchaseR);
                         BillingServerManager.Instance.Buy("removeads_01");
                     }
                     else

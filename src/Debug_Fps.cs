@@ -38,7 +38,7 @@ public class Debug_Fps : MonoBehaviour
         fontStyle.normal.textColor = new Color(1f, 0f, 0f);   //设置字体颜色
         fontStyle.fontSize = 30;       //字体大小
         string labelFps = "Fps:" + fps;
-        int height = 500;
-        GUI.Label(new Rect(10, 10, height, 80), labelFps, fontStyle);
+        int width = 500;
+        GUI.Label(new Rect(10, 10, width, 80), labelFps, fontStyle);
     }
 }

@@ -1210,14 +1210,14 @@ public class GameManager : MonoBehaviour
                 Vector3 V = MapManager.get.MapV4Data[MapManager.get.CurIndex];
                 _curRoler.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
                 Instantiate(VFX_SP,RolerContent.transform.position, Quaternion.identity,transform);
-                float SpSpeed = fly_Begin(V);
+                float flyTime = fly_Begin(V);
                 if (GameDataManager.gameParam.isSound)
                 {
                     AudioController.Instance.SoundPlay("VFX_Item", 0.8f, 1f, 0.1f);
                 }
                 // The bar drains over the same time the flight takes, as returned by fly_Begin.
-                PowerBanner.GetComponent<Image>().DOFillAmount(0, SpSpeed);
-                PowerBannerBG.GetComponent<Image>().DOFade(100 / 255.0f,SpSpeed + 0.1f);
+                PowerBanner.GetComponent<Image>().DOFillAmount(0, flyTime);
+                PowerBannerBG.GetComponent<Image>().DOFade(100 / 255.0f,flyTime + 0.1f);
             });
         }
         else
@@ -1300,8 +1300,8 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private float fly_Begin(Vector4 nextP)
     {
-        float flySpeed = MapManager.get.FlyReady() ;
-        nextP.x += flySpeed * MapManager.get.CubeSize;
+        float tileCount = MapManager.get.FlyReady() ;
+        nextP.x += tileCount * MapManager.get.CubeSize;
 
         float beginX = RolerContent.transform.position.x;
         bool isDown = false;
@@ -1315,7 +1315,7 @@ public class GameManager : MonoBehaviour
             ROLE_SP[0].SetActive(true);
         }
 
-        RolerContent.transform.DOJump(nextP, 55, 1, flySpeed * 0.12f).SetEase(Ease.OutQuad).OnUpdate(() =>
+        RolerContent.transform.DOJump(nextP, 55, 1, tileCount * 0.12f).SetEase(Ease.OutQuad).OnUpdate(() =>
         {
             if (!isDown)
             {
@@ -1336,7 +1336,7 @@ public class GameManager : MonoBehaviour
                 }
             }
         });
-        return flySpeed * 0.12f;
+        return tileCount * 0.12f;
     }
 
     private void fly_End()

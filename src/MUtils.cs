@@ -219,9 +219,9 @@ public class MUtils
     {
         // The result is the angle in degrees from p1 to p2, measured from the +x axis, in
         // -180..180. Example: p1 (0,0) and p2 (0,1) give 90.
-        float dy = p2.x - p1.x;
-        float dx = p2.y - p1.y;
-        float theta = Mathf.Atan2(dx, dy);
+        float dx = p2.x - p1.x;
+        float dy = p2.y - p1.y;
+        float theta = Mathf.Atan2(dy, dx);
         theta *= 180 / Mathf.PI;
         return theta;
     }

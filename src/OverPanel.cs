@@ -510,7 +510,7 @@ public class OverPanel : BasePanel
         // retargeted and read back.
         yield return new WaitForEndOfFrame();
 
-        string gameName = @"OMG! I jumped " + GameDataManager.gameParam.curDis + " Steps in #JumpingBoy. \n";
+        string shareText = @"OMG! I jumped " + GameDataManager.gameParam.curDis + " Steps in #JumpingBoy. \n";
         string gameMarketUrl = "";
         switch (GameManager.get.curVersionType)
         {
@@ -556,7 +556,7 @@ public class OverPanel : BasePanel
 
         UM_iNativeSharingClient unsc = UM_SocialService.SharingClient;
         UM_ShareDialogBuilder dialog = new UM_ShareDialogBuilder();
-        dialog.SetText(gameName);
+        dialog.SetText(shareText);
         dialog.SetUrl(gameMarketUrl);
         dialog.AddImage(sceenshot);
         unsc.SystemSharingDialog(dialog, (result) => { });
