@@ -48,7 +48,7 @@ public class CoverPanel : BasePanel
     bool _isShowItem = false;
     bool _isShowSetup = false;
     bool _isShowBuy = false;
-    float _rint = 0;
+    float _refGiftTimer = 0;
     bool _isOpened = false;
     bool _isInRolerGift = false;
     bool isJoyOpen = false;
@@ -116,10 +116,10 @@ public class CoverPanel : BasePanel
     {
         if (gameObject.activeSelf && !_isOpened)
         {
-            _rint += Time.deltaTime;
-            if (_rint > 1)
+            _refGiftTimer += Time.deltaTime;
+            if (_refGiftTimer > 1)
             {
-                _rint = 0;
+                _refGiftTimer = 0;
                 RefGiftTime();
             }
         }
@@ -531,10 +531,10 @@ public class CoverPanel : BasePanel
     {
         for (int i = 0; i < MapSelectPanel.transform.Find("ButtonView").transform.childCount; i++)
         {
-            GameObject _iTEM = MapSelectPanel.transform.Find("ButtonView").transform.Find(i.ToString()).gameObject;
-            _iTEM.transform.DOKill();
-            _iTEM.transform.localScale = Vector3.one;
-            _iTEM.transform.Find("VFX_Ring").gameObject.SetActive(false);
+            GameObject _item = MapSelectPanel.transform.Find("ButtonView").transform.Find(i.ToString()).gameObject;
+            _item.transform.DOKill();
+            _item.transform.localScale = Vector3.one;
+            _item.transform.Find("VFX_Ring").gameObject.SetActive(false);
             switch (GameManager.get.ALLSceneUnlockParam[i][0])
             {
                 case "A":
@@ -542,32 +542,32 @@ public class CoverPanel : BasePanel
                 case "B":
                     if (GameDataManager.gameParam.SceneConfig[i] == '1')
                     {
-                        _iTEM.transform.GetComponent<Image>().color = Color.white;
-                        _iTEM.transform.Find("Text").gameObject.SetActive(false);
-                        _iTEM.transform.Find("Tip").gameObject.SetActive(false);
-                        _iTEM.transform.Find("Image").gameObject.SetActive(false);
+                        _item.transform.GetComponent<Image>().color = Color.white;
+                        _item.transform.Find("Text").gameObject.SetActive(false);
+                        _item.transform.Find("Tip").gameObject.SetActive(false);
+                        _item.transform.Find("Image").gameObject.SetActive(false);
                     }
                     else
                     {
                         if (MUtils.Instance.isLanguageBig5(GameDataManager.gameParam.language))
                         {
-                            _iTEM.transform.Find("Tip").GetComponent<Text>().fontSize = 25;
-                            _iTEM.transform.Find("Tip").GetComponent<Text>().lineSpacing = 1.35f;
+                            _item.transform.Find("Tip").GetComponent<Text>().fontSize = 25;
+                            _item.transform.Find("Tip").GetComponent<Text>().lineSpacing = 1.35f;
                         }
                         else
                         {
-                            _iTEM.transform.Find("Tip").GetComponent<Text>().fontSize = 40;
-                            _iTEM.transform.Find("Tip").GetComponent<Text>().lineSpacing = 1f;
+                            _item.transform.Find("Tip").GetComponent<Text>().fontSize = 40;
+                            _item.transform.Find("Tip").GetComponent<Text>().lineSpacing = 1f;
                         }
-                        _iTEM.transform.Find("Tip").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_Scene_B"];
+                        _item.transform.Find("Tip").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_Scene_B"];
                         if (GameDataManager.gameParam.curSuger >= int.Parse(GameManager.get.ALLSceneUnlockParam[i][1]))
                         {
-                            _iTEM.transform.Find("Text").GetComponent<Text>().color = Color.green;
-                            _iTEM.transform.DOScale(1.05f, 0.4f).SetLoops(-1, LoopType.Yoyo);
+                            _item.transform.Find("Text").GetComponent<Text>().color = Color.green;
+                            _item.transform.DOScale(1.05f, 0.4f).SetLoops(-1, LoopType.Yoyo);
                         }
                         else
                         {
-                            _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.569f, 0.07f);
+                            _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.569f, 0.07f);
                         }
                     }
                     break;
@@ -623,117 +623,117 @@ public class CoverPanel : BasePanel
     {
         for (int i = 0; i < Select_RolerContent.transform.childCount; i++)
         {
-            GameObject _iTEM = Select_RolerContent.transform.Find(i.ToString()).gameObject;
-            if (_iTEM.transform.GetComponent<Image>().color.a < 0.9f)
+            GameObject _item = Select_RolerContent.transform.Find(i.ToString()).gameObject;
+            if (_item.transform.GetComponent<Image>().color.a < 0.9f)
             {
                 switch (GameManager.get.AllUnlockParam[i][0])
                 {
                     case "A":
-                        _iTEM.transform.GetComponent<Image>().color = Color.white;
+                        _item.transform.GetComponent<Image>().color = Color.white;
                         if (GameDataManager.gameParam.curRoler == i)
                         {
-                            _iTEM.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
-                            _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
-                            _iTEM.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
-                            _iTEM.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
+                            _item.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
+                            _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
+                            _item.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
+                            _item.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
                         }
                         else
                         {
-                            _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                            _item.transform.Find("Text").GetComponent<Text>().text = "";
                         }
                         break;
                     case "B":
                         if (GameDataManager.gameParam.RolerConfig[i] == '1')
                         {
-                            _iTEM.transform.GetComponent<Image>().color = Color.white;
-                            _iTEM.transform.Find("Image").gameObject.SetActive(false);
+                            _item.transform.GetComponent<Image>().color = Color.white;
+                            _item.transform.Find("Image").gameObject.SetActive(false);
                             if (GameDataManager.gameParam.curRoler == i)
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
-                                _iTEM.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
-                                _iTEM.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
+                                _item.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
+                                _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
+                                _item.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
+                                _item.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
                             }
                             else
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                                _item.transform.Find("Text").GetComponent<Text>().text = "";
                             }
                         }
                         else
                         {
                             if (GameDataManager.gameParam.curSuger >= int.Parse(GameManager.get.AllUnlockParam[i][1]))
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = Color.green;
+                                _item.transform.Find("Text").GetComponent<Text>().color = Color.green;
                             }
                             else
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.325f, 0);
+                                _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.325f, 0);
                             }
                         }
                         break;
                     case "C":
                         if (GameDataManager.gameParam.RolerConfig[i] == '1')
                         {
-                            _iTEM.transform.GetComponent<Image>().color = Color.white;
+                            _item.transform.GetComponent<Image>().color = Color.white;
                             if (GameDataManager.gameParam.curRoler == i)
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
-                                _iTEM.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
-                                _iTEM.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
+                                _item.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
+                                _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
+                                _item.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
+                                _item.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
                             }
                             else
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                                _item.transform.Find("Text").GetComponent<Text>().text = "";
                             }
                         }
                         else
                         {
-                            _iTEM.transform.Find("Text").GetComponent<Text>().text = "jumped\n" + GameDataManager.gameParam.maxDis + "/" + GameManager.get.AllUnlockParam[i][1];
+                            _item.transform.Find("Text").GetComponent<Text>().text = "jumped\n" + GameDataManager.gameParam.maxDis + "/" + GameManager.get.AllUnlockParam[i][1];
                             if (GameDataManager.gameParam.maxDis >= int.Parse(GameManager.get.AllUnlockParam[i][1]))
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = Color.green;
+                                _item.transform.Find("Text").GetComponent<Text>().color = Color.green;
                             }
                             else
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.325f, 0);
+                                _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.325f, 0);
                             }
                         }
                         break;
                     case "D":
                         if (GameDataManager.gameParam.RolerConfig[i] == '1')
                         {
-                            _iTEM.transform.GetComponent<Image>().color = Color.white;
-                            _iTEM.transform.Find("Image").gameObject.SetActive(false);
+                            _item.transform.GetComponent<Image>().color = Color.white;
+                            _item.transform.Find("Image").gameObject.SetActive(false);
                             if (GameDataManager.gameParam.curRoler == i)
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
-                                _iTEM.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
-                                _iTEM.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
+                                _item.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
+                                _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
+                                _item.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
+                                _item.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
                             }
                             else
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                                _item.transform.Find("Text").GetComponent<Text>().text = "";
                             }
                         }
                         else
                         {
-                            _iTEM.transform.Find("Text").GetComponent<Text>().text = " " + GameDataManager.gameParam.adsTime + "/" + GameManager.get.AllUnlockParam[i][1];
+                            _item.transform.Find("Text").GetComponent<Text>().text = " " + GameDataManager.gameParam.adsTime + "/" + GameManager.get.AllUnlockParam[i][1];
                             if (GameDataManager.gameParam.adsTime >= int.Parse(GameManager.get.AllUnlockParam[i][1]))
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = Color.green;
+                                _item.transform.Find("Text").GetComponent<Text>().color = Color.green;
                             }
                             else
                             {
-                                _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.325f, 0);
+                                _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.325f, 0);
                             }
                         }
                         break;
                     case "E":
                         if (GameDataManager.gameParam.RolerConfig[i] == '1')
                         {
-                            _iTEM.transform.GetComponent<Image>().color = Color.white;
+                            _item.transform.GetComponent<Image>().color = Color.white;
                         }
                         break;
                     default:
@@ -742,14 +742,14 @@ public class CoverPanel : BasePanel
             }
             else if (GameDataManager.gameParam.curRoler == i)
             {
-                _iTEM.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
-                _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
-                _iTEM.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
-                _iTEM.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
+                _item.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
+                _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 1);
+                _item.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
+                _item.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
             }
             else
             {
-                _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                _item.transform.Find("Text").GetComponent<Text>().text = "";
             }
         }
     }
@@ -778,12 +778,12 @@ public class CoverPanel : BasePanel
             int pv = GameDataManager.gameParam.curRoler;
             Select_RolerContent.transform.Find(pv.ToString()).gameObject.transform.Find("Text").GetComponent<Text>().text = "";
 
-            GameObject _iTEM = Select_RolerContent.transform.Find(id.ToString()).gameObject;
-            _iTEM.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
-            _iTEM.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 0);
-            _iTEM.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
-            _iTEM.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
-            _iTEM.transform.Find("Text").GetComponent<Text>().DOFade(1, 0.2f);
+            GameObject _item = Select_RolerContent.transform.Find(id.ToString()).gameObject;
+            _item.transform.Find("Text").GetComponent<Text>().fontSize = (GameDataManager.gameParam.language == "EN") ? 60 : 40;
+            _item.transform.Find("Text").GetComponent<Text>().color = new Color(1, 0.64f, 0, 0);
+            _item.transform.Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["SelectPanel_Select"];
+            _item.transform.Find("Text").GetComponent<Outline>().effectColor = new Color(0.7411765f, 0, 0.9058824f);
+            _item.transform.Find("Text").GetComponent<Text>().DOFade(1, 0.2f);
 
             GameDataManager.gameParam.curRoler = id;
             GameManager.get.ChangeRoler();
@@ -798,17 +798,17 @@ public class CoverPanel : BasePanel
                     GameDataManager.gameParam.curSuger -= int.Parse(GameManager.get.AllUnlockParam[id][1]);
                     updateSugerInSugerInfo(0.3f);
 
-                    GameObject _iTEM = Select_RolerContent.transform.Find(id.ToString()).gameObject;
-                    _iTEM.transform.GetComponent<Image>().color = Color.white;
-                    _iTEM.transform.Find("Image").gameObject.SetActive(false);
-                    _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                    GameObject _item = Select_RolerContent.transform.Find(id.ToString()).gameObject;
+                    _item.transform.GetComponent<Image>().color = Color.white;
+                    _item.transform.Find("Image").gameObject.SetActive(false);
+                    _item.transform.Find("Text").GetComponent<Text>().text = "";
 
                     if (GameDataManager.gameParam.isSound)
                     {
                         AudioController.Instance.SoundPlay("Choose", 0.6f);
                     }
-                    _iTEM.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
-                        _iTEM.transform.DOScale(1, 0.2f);
+                    _item.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
+                        _item.transform.DOScale(1, 0.2f);
                     });
 
                     string nSelect = GameDataManager.gameParam.RolerConfig;
@@ -827,21 +827,21 @@ public class CoverPanel : BasePanel
             case "C":
                 if (GameDataManager.gameParam.maxDis >= int.Parse(GameManager.get.AllUnlockParam[id][1]))
                 {
-                    GameObject _iTEM = Select_RolerContent.transform.Find(id.ToString()).gameObject;
-                    _iTEM.transform.GetComponent<Image>().color = Color.white;
-                    _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                    GameObject _item = Select_RolerContent.transform.Find(id.ToString()).gameObject;
+                    _item.transform.GetComponent<Image>().color = Color.white;
+                    _item.transform.Find("Text").GetComponent<Text>().text = "";
 
                     if (GameDataManager.gameParam.isSound)
                     {
                         AudioController.Instance.SoundPlay("Choose", 0.6f);
                     }
-                    _iTEM.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
-                        _iTEM.transform.DOScale(1, 0.2f);
+                    _item.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
+                        _item.transform.DOScale(1, 0.2f);
                     });
-                    string nSelect1 = GameDataManager.gameParam.RolerConfig;
-                    nSelect1 = nSelect1.Remove(id, 1);
-                    nSelect1 = nSelect1.Insert(id, "1");
-                    GameDataManager.gameParam.RolerConfig = nSelect1;
+                    string nSelect = GameDataManager.gameParam.RolerConfig;
+                    nSelect = nSelect.Remove(id, 1);
+                    nSelect = nSelect.Insert(id, "1");
+                    GameDataManager.gameParam.RolerConfig = nSelect;
                     GameDataManager.Instance.writeData();
                     GameManager.get.CheckAchievements();
                 }
@@ -849,17 +849,17 @@ public class CoverPanel : BasePanel
             case "D":
                 if (GameDataManager.gameParam.adsTime >= int.Parse(GameManager.get.AllUnlockParam[id][1]))
                 {
-                    GameObject _iTEM = Select_RolerContent.transform.Find(id.ToString()).gameObject;
-                    _iTEM.transform.GetComponent<Image>().color = Color.white;
-                    _iTEM.transform.Find("Image").gameObject.SetActive(false);
-                    _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                    GameObject _item = Select_RolerContent.transform.Find(id.ToString()).gameObject;
+                    _item.transform.GetComponent<Image>().color = Color.white;
+                    _item.transform.Find("Image").gameObject.SetActive(false);
+                    _item.transform.Find("Text").GetComponent<Text>().text = "";
 
                     if (GameDataManager.gameParam.isSound)
                     {
                         AudioController.Instance.SoundPlay("Choose", 0.6f);
                     }
-                    _iTEM.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
-                        _iTEM.transform.DOScale(1, 0.2f);
+                    _item.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
+                        _item.transform.DOScale(1, 0.2f);
                     });
 
                     string nSelect = GameDataManager.gameParam.RolerConfig;
@@ -871,17 +871,17 @@ public class CoverPanel : BasePanel
                 }
                 else if (GameDataManager.gameParam.isShowAds == false)
                 {
-                    GameObject _iTEM = Select_RolerContent.transform.Find(id.ToString()).gameObject;
-                    _iTEM.transform.GetComponent<Image>().color = Color.white;
-                    _iTEM.transform.Find("Image").gameObject.SetActive(false);
-                    _iTEM.transform.Find("Text").GetComponent<Text>().text = "";
+                    GameObject _item = Select_RolerContent.transform.Find(id.ToString()).gameObject;
+                    _item.transform.GetComponent<Image>().color = Color.white;
+                    _item.transform.Find("Image").gameObject.SetActive(false);
+                    _item.transform.Find("Text").GetComponent<Text>().text = "";
 
                     if (GameDataManager.gameParam.isSound)
                     {
                         AudioController.Instance.SoundPlay("Choose", 0.6f);
                     }
-                    _iTEM.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
-                        _iTEM.transform.DOScale(1, 0.2f);
+                    _item.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
+                        _item.transform.DOScale(1, 0.2f);
                     });
 
                     string nSelect = GameDataManager.gameParam.RolerConfig;
@@ -1578,19 +1578,19 @@ public class CoverPanel : BasePanel
             GameDataManager.gameParam.curSuger -= int.Parse(GameManager.get.ALLSceneUnlockParam[_s][1]);
             updateSugerInSceneInfo(0.5f);
 
-            GameObject _iTEM = MapSelectPanel.transform.Find("ButtonView").transform.Find(_s.ToString()).gameObject;
-            _iTEM.transform.GetComponent<Image>().color = Color.white;
-            _iTEM.transform.Find("Text").gameObject.SetActive(false);
-            _iTEM.transform.Find("Tip").gameObject.SetActive(false);
-            _iTEM.transform.Find("Image").gameObject.SetActive(false);
+            GameObject _item = MapSelectPanel.transform.Find("ButtonView").transform.Find(_s.ToString()).gameObject;
+            _item.transform.GetComponent<Image>().color = Color.white;
+            _item.transform.Find("Text").gameObject.SetActive(false);
+            _item.transform.Find("Tip").gameObject.SetActive(false);
+            _item.transform.Find("Image").gameObject.SetActive(false);
 
             if (GameDataManager.gameParam.isSound)
             {
                 AudioController.Instance.SoundPlay("Choose", 0.6f);
             }
-            _iTEM.transform.DOKill();
-            _iTEM.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
-                _iTEM.transform.DOScale(1, 0.2f);
+            _item.transform.DOKill();
+            _item.transform.DOScale(1.1f, 0.15f).OnComplete(() => {
+                _item.transform.DOScale(1, 0.2f);
             });
             string nSelect = GameDataManager.gameParam.SceneConfig;
             nSelect = nSelect.Remove(_s, 1);
@@ -1599,7 +1599,7 @@ public class CoverPanel : BasePanel
             GameDataManager.Instance.writeData();
             GameManager.get.CheckAchievements();
             updateScene();
-            _iTEM.transform.Find("VFX_Ring").gameObject.SetActive(true);
+            _item.transform.Find("VFX_Ring").gameObject.SetActive(true);
         }
         else
         {

@@ -225,7 +225,7 @@ public class GameManager : MonoBehaviour
     private Material _tempShadowMaterial;
     private Material _tempRolerMaterial;
 
-    private Sequence _S;
+    private Sequence _guidS;
     private Sequence _santaS;
 
     private GameObject _curRoler;
@@ -878,13 +878,13 @@ public class GameManager : MonoBehaviour
                 _isBack = true;
                 nextP.y += 3;
                 int TrapType = MapManager.get.TrapEffect(targetIndex);
-                Sequence S2 = DOTween.Sequence();
-                S2.Pause();
-                S2.Append(
+                Sequence trapS = DOTween.Sequence();
+                trapS.Pause();
+                trapS.Append(
                     RolerContent.transform.DOJump(nextP, 5, 1, JumpSpeed *0.9f)
                 );
 
-                S2.AppendCallback(
+                trapS.AppendCallback(
                     ()=>{ 
                         // TrapType 0 bounces back one tile, and any other value bounces back two.
                         // The matching release time below is longer for the longer bounce.
@@ -894,28 +894,27 @@ public class GameManager : MonoBehaviour
                 );
 
                 // The release times are JumpSpeed * 1.2 and JumpSpeed * 1.4, which are 0.42 s and
-                // 0.49 s at the default 0.35. They are measured from the start of S2, so input
+                // 0.49 s at the default 0.35. They are measured from the start of trapS, so input
                 // comes back before the shake-scale step ends.
-                S2.InsertCallback(TrapType == 0 ? JumpSpeed * 1.2f : JumpSpeed * 1.4f, 
+                trapS.InsertCallback(TrapType == 0 ? JumpSpeed * 1.2f : JumpSpeed * 1.4f, 
                     () => {
                         _isBack = false;
                     }
                 );
 
-                S2.Append(
+                trapS.Append(
                     _curRoler.transform.DOShakeScale(0.3f, 0.4f, 3)
                 );
 
-                S2.Play();
+                trapS.Play();
                 break;
             case 3:
                 RolerContent.transform.DOJump(nextP, _isSuper ? 10 : 5, 1, JumpSpeed);
-                Sequence S 
-                    = DOTween.Sequence();
-                S.Pause();
+                Sequence sugerS = DOTween.Sequence();
+                sugerS.Pause();
                 // Candy is collected at 75% of the jump, just before landing, so the effect plays
                 // where the character touches down.
-                S.InsertCallback(JumpSpeed * 0.75f, () =>
+                sugerS.InsertCallback(JumpSpeed * 0.75f, () =>
                 {
                     MapManager.get.CubeClear(targetIndex);
 
@@ -931,7 +930,7 @@ public class GameManager : MonoBehaviour
                         MapManager.get.SugerEffect(targetIndex);
                     }
                 });
-                S.Play();
+                sugerS.Play();
                 break;
             case 4:
                 if (_isFly)
@@ -940,8 +939,8 @@ public class GameManager : MonoBehaviour
                     return;
                 }
 
-                Sequence S1 = DOTween.Sequence();
-                S1.Pause();
+                Sequence spS = DOTween.Sequence();
+                spS.Pause();
                 // Special tiles act by scene. Scenes 0 and 2 start a flight, and scene 1 calls in
                 // the bell and Santa sequence instead.
                 if (GameDataManager.gameParam.curSenceIndex == 0 || GameDataManager.gameParam.curSenceIndex == 2)
@@ -953,8 +952,8 @@ public class GameManager : MonoBehaviour
                     GameDataManager.gameParam.maxFly++;
 
                     ComboContent.GetComponent<CanvasGroup>().DOKill();
-                    S1.Append(RolerContent.transform.DOJump(nextP, _isSuper ? 10 : 5, 1, JumpSpeed));
-                    S1.InsertCallback(JumpSpeed * 0.75f, () =>
+                    spS.Append(RolerContent.transform.DOJump(nextP, _isSuper ? 10 : 5, 1, JumpSpeed));
+                    spS.InsertCallback(JumpSpeed * 0.75f, () =>
                     {
                         if (GameDataManager.gameParam.isSound)
                         {
@@ -963,20 +962,20 @@ public class GameManager : MonoBehaviour
                         _curRoler.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
                         MapManager.get.SPEffect(targetIndex, RolerContent.transform);
                     });
-                    S1.OnComplete(() =>
+                    spS.OnComplete(() =>
                     {
                         fly_Begin(nextP);
                     });
-                    S1.Play();
+                    spS.Play();
                 }
-                // Unlike the flight branch, the jump here runs outside S1. S1 only carries the
+                // Unlike the flight branch, the jump here runs outside spS. spS only carries the
                 // timed callback and a 0.4 s pad before bell_Begin.
                 if (GameDataManager.gameParam.curSenceIndex == 1)
                 {
                     StopBell();
                     GameDataManager.gameParam.maxBell++;
                     RolerContent.transform.DOJump(nextP, _isSuper ? 10 : 5, 1, JumpSpeed);
-                    S1.InsertCallback(JumpSpeed * 0.75f, () =>
+                    spS.InsertCallback(JumpSpeed * 0.75f, () =>
                     {
                         if (GameDataManager.gameParam.isSound)
                         {
@@ -984,12 +983,12 @@ public class GameManager : MonoBehaviour
                         }
                         MapManager.get.SPEffect(targetIndex, RolerContent.transform);
                     });
-                    S1.AppendInterval(0.4f);
-                    S1.OnComplete(() =>
+                    spS.AppendInterval(0.4f);
+                    spS.OnComplete(() =>
                     {
                         bell_Begin();
                     });
-                    S1.Play();
+                    spS.Play();
                 }
                 break;
             case 5:
@@ -1007,9 +1006,9 @@ public class GameManager : MonoBehaviour
                 GameDataManager.gameParam.maxBig++;
 
                 RolerContent.transform.DOJump(nextP, _isSuper ? 10 : 5, 1, JumpSpeed);
-                Sequence S3 = DOTween.Sequence();
-                S3.Pause();
-                S3.InsertCallback(JumpSpeed * 0.75f, () =>
+                Sequence superS = DOTween.Sequence();
+                superS.Pause();
+                superS.InsertCallback(JumpSpeed * 0.75f, () =>
                 {
                     if (GameDataManager.gameParam.isSound)
                     {
@@ -1017,8 +1016,8 @@ public class GameManager : MonoBehaviour
                     }
                     MapManager.get.SPEffect(targetIndex, RolerContent.transform);
                 });
-                S3.AppendCallback(super_Begin);
-                S3.Play();
+                superS.AppendCallback(super_Begin);
+                superS.Play();
                 break;
 
         }
@@ -1582,39 +1581,39 @@ public class GameManager : MonoBehaviour
                 TipPanel.transform.Find("Joy_A").gameObject.SetActive(true);
                 // Any previous hint loop is killed before a new one is built, so only one hint
                 // pulses at a time.
-                if (_S == null)
+                if (_guidS == null)
                 {
-                    _S = DOTween.Sequence();
+                    _guidS = DOTween.Sequence();
                 }
                 else
                 {
-                    _S.Kill();
+                    _guidS.Kill();
                 }
-                _S = DOTween.Sequence();
-                _S.Pause();
-                _S.SetDelay(0.8f);
+                _guidS = DOTween.Sequence();
+                _guidS.Pause();
+                _guidS.SetDelay(0.8f);
                 if (rwl == "Left")
                 {
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_A").Find("Left").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
 
                 if (rwl == "Center")
                 {
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_A").Find("Center").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
 
                 if (rwl == "Right")
                 {
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_A").Find("Right").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
-                _S.SetLoops(-1);
-                _S.Play();
+                _guidS.SetLoops(-1);
+                _guidS.Play();
                 break;
             case 1:
                 TipPanel.transform.Find("Joy_B").gameObject.SetActive(true);
@@ -1628,22 +1627,22 @@ public class GameManager : MonoBehaviour
                 
                 TipPanel.transform.Find("Joy_B").Find("Center").Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Game_Back"];
 
-                if (_S == null)
+                if (_guidS == null)
                 {
-                    _S = DOTween.Sequence();
+                    _guidS = DOTween.Sequence();
                 }
                 else
                 {
-                    _S.Kill();
+                    _guidS.Kill();
                 }
-                _S = DOTween.Sequence();
-                _S.Pause();
-                _S.SetDelay(0.8f);
+                _guidS = DOTween.Sequence();
+                _guidS.Pause();
+                _guidS.SetDelay(0.8f);
 
                 if (rwl == "Left")
                 {
                     TipPanel.transform.Find("Joy_B").Find("Left").transform.GetComponent<CanvasGroup>().alpha = 1;
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_B").Find("Left").transform.GetComponent<CanvasGroup>().DOFade(0.1f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
@@ -1652,7 +1651,7 @@ public class GameManager : MonoBehaviour
                 {
                     TipPanel.transform.Find("Joy_B").Find("Center").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_B").Find("Center").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
@@ -1661,12 +1660,12 @@ public class GameManager : MonoBehaviour
                 {
                     TipPanel.transform.Find("Joy_B").Find("Right").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_B").Find("Right").transform.GetComponent<CanvasGroup>().DOFade(0.1f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
-                _S.SetLoops(-1);
-                _S.Play();
+                _guidS.SetLoops(-1);
+                _guidS.Play();
                 break;
             case 2:
                 TipPanel.transform.Find("Joy_C").gameObject.SetActive(true);
@@ -1683,23 +1682,23 @@ public class GameManager : MonoBehaviour
                 TipPanel.transform.Find("Joy_C").Find("Left").Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Game_Left"];
                 TipPanel.transform.Find("Joy_C").Find("Right").Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Game_Right"];
 
-                if (_S == null)
+                if (_guidS == null)
                 {
-                    _S = DOTween.Sequence();
+                    _guidS = DOTween.Sequence();
                 }
                 else
                 {
-                    _S.Kill();
+                    _guidS.Kill();
                 }
-                _S = DOTween.Sequence();
-                _S.Pause();
-                _S.SetDelay(0.8f);
+                _guidS = DOTween.Sequence();
+                _guidS.Pause();
+                _guidS.SetDelay(0.8f);
 
                 if (rwl == "Left")
                 {
                     TipPanel.transform.Find("Joy_C").Find("Left").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_C").Find("Left").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
@@ -1708,7 +1707,7 @@ public class GameManager : MonoBehaviour
                 {
                     TipPanel.transform.Find("Joy_C").Find("Center").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_C").Find("Center").DOScale(1.15f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
@@ -1717,12 +1716,12 @@ public class GameManager : MonoBehaviour
                 {
                     TipPanel.transform.Find("Joy_C").Find("Right").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_C").Find("Right").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
-                _S.SetLoops(-1);
-                _S.Play();
+                _guidS.SetLoops(-1);
+                _guidS.Play();
                 break;
             case 3:
                 TipPanel.transform.Find("Joy_D").gameObject.SetActive(true);
@@ -1739,23 +1738,23 @@ public class GameManager : MonoBehaviour
                 TipPanel.transform.Find("Joy_D").Find("Left").Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Game_Left"];
                 TipPanel.transform.Find("Joy_D").Find("Right").Find("Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Game_Right"];
 
-                if (_S == null)
+                if (_guidS == null)
                 {
-                    _S = DOTween.Sequence();
+                    _guidS = DOTween.Sequence();
                 }
                 else
                 {
-                    _S.Kill();
+                    _guidS.Kill();
                 }
-                _S = DOTween.Sequence();
-                _S.Pause();
-                _S.SetDelay(0.8f);
+                _guidS = DOTween.Sequence();
+                _guidS.Pause();
+                _guidS.SetDelay(0.8f);
 
                 if (rwl == "Left")
                 {
                     TipPanel.transform.Find("Joy_D").Find("Left").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_D").Find("Left").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
@@ -1764,7 +1763,7 @@ public class GameManager : MonoBehaviour
                 {
                     TipPanel.transform.Find("Joy_D").Find("Center").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_D").Find("Center").GetComponent<CanvasGroup>().DOFade(0.1f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
@@ -1773,12 +1772,12 @@ public class GameManager : MonoBehaviour
                 {
                     TipPanel.transform.Find("Joy_D").Find("Right").transform.GetComponent<CanvasGroup>().alpha = 1;
 
-                    _S.Append(
+                    _guidS.Append(
                         TipPanel.transform.Find("Joy_D").Find("Right").transform.GetComponent<Image>().DOFade(0.4f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo)
                     );
                 }
-                _S.SetLoops(-1);
-                _S.Play();
+                _guidS.SetLoops(-1);
+                _guidS.Play();
                 break;
         }
     }
@@ -1863,11 +1862,11 @@ public class GameManager : MonoBehaviour
                     inGuid = 6;
                     TipPanel.transform.Find("Start_Text").GetComponent<Text>().text = TextDataManager.Instance.TextDict["Tip_0"];
                     // This plays a three-step countdown: Ready, GO, then hide the text.
-                    MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.9f, (int a, int b) =>
+                    MUtils.Instance.DoBeforeTime(MUtils.DefTag, 0.9f, (int count, int max) =>
                     {
                         TipPanel.transform.Find("Start_Text").gameObject.SetActive(true);
                         string s = "";
-                        switch (a)
+                        switch (count)
                         {
                             case 1:
                                 s = TextDataManager.Instance.TextDict["Game_Ready"];
@@ -1959,10 +1958,10 @@ public class GameManager : MonoBehaviour
         MapManager.get.HideCubeTip();
 
         // The hint loop is killed and released so that the next tutorial builds a fresh one.
-        if (_S != null)
+        if (_guidS != null)
         {
-            _S.Kill();
-            _S = null;
+            _guidS.Kill();
+            _guidS = null;
         }
 
         switch (GameDataManager.gameParam.joystickType)
@@ -2492,25 +2491,25 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             P = Vector3.zero;
-            GameObject _st = Instantiate(SugerUI_Pref, RolerContent.transform);
+            GameObject _sugerUI = Instantiate(SugerUI_Pref, RolerContent.transform);
 
             if (_isSuper)
             {
                 P.y = 45;
-                _st.transform.localScale = _st.transform.localScale * 1.25f;
+                _sugerUI.transform.localScale = _sugerUI.transform.localScale * 1.25f;
             }
             else
             {
                 P.y = 30;
             }
 
-            _st.transform.localPosition = P;
+            _sugerUI.transform.localPosition = P;
 
-            _st.GetComponent<MeshRenderer>().material.DOFade(1, "_TintColor", 0.1f).SetDelay(i * 0.16f);
-            _st.GetComponent<MeshRenderer>().material.DOFade(0, "_TintColor", 0.17f).SetDelay(0.22f + (i * 0.16f));
-            _st.transform.DOLocalMoveY(P.y + 11, 0.4f).SetDelay(i * 0.16f).OnComplete(() =>
+            _sugerUI.GetComponent<MeshRenderer>().material.DOFade(1, "_TintColor", 0.1f).SetDelay(i * 0.16f);
+            _sugerUI.GetComponent<MeshRenderer>().material.DOFade(0, "_TintColor", 0.17f).SetDelay(0.22f + (i * 0.16f));
+            _sugerUI.transform.DOLocalMoveY(P.y + 11, 0.4f).SetDelay(i * 0.16f).OnComplete(() =>
             {
-                Destroy(_st);
+                Destroy(_sugerUI);
             });
         }
 
@@ -2744,10 +2743,10 @@ public class GameManager : MonoBehaviour
     #region < 成就檢查 >
     public void CheckRolerUnlock()
     {
-        bool t = false;
+        bool canUnlock = false;
         for (int i = 0; i < RolerUnlockParam.Length; i++)
         {
-            t = false;
+            canUnlock = false;
             // RolerConfig holds one '0' or '1' character per roler, in table order. Only locked
             // entries are checked.
             if (GameDataManager.gameParam.RolerConfig[i] == '0')
@@ -2758,7 +2757,7 @@ public class GameManager : MonoBehaviour
                         break;
                     // Rule A unlocks immediately by writing '1' into the config string.
                     case "A":
-                        t = true;
+                        canUnlock = true;
                         string s = GameDataManager.gameParam.RolerConfig;
                         s = s.Remove(i, 1);
                         s = s.Insert(i, "1");
@@ -2769,13 +2768,13 @@ public class GameManager : MonoBehaviour
                     case "B":
                         if (GameDataManager.gameParam.curSuger >= int.Parse(get.AllUnlockParam[i][1]))
                         {
-                            t = true;
+                            canUnlock = true;
                         }
                         break;
                     case "C":
                         if (GameDataManager.gameParam.maxDis >= int.Parse(get.AllUnlockParam[i][1]))
                         {
-                            t = true;
+                            canUnlock = true;
                         }
                         break;
                     case "D":
@@ -2783,12 +2782,12 @@ public class GameManager : MonoBehaviour
                         // not depend on watching ads.
                         if (GameDataManager.gameParam.adsTime >= int.Parse(get.AllUnlockParam[i][1]) || !GameDataManager.gameParam.isShowAds )
                         {
-                            t = true;
+                            canUnlock = true;
                         }
                         break;
                 }
             }
-            if (t)
+            if (canUnlock)
             {
                 GameDataManager.gameParam.hasNew = true;
             }
