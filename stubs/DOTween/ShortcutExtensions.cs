@@ -8,16 +8,16 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        static Tweener F(object target, DOGetter<float> get, DOSetter<float> set, float end, float duration)
+        static Tweener MakeFloat(object target, DOGetter<float> get, DOSetter<float> set, float end, float duration)
         {
             return DOTween.Make(target, get, set, end, duration, (a, b, k) => a + (b - a) * k);
         }
-        static Vector3 L(Vector3 a, Vector3 b, float k) { return new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k); }
+        static Vector3 LerpVector3(Vector3 a, Vector3 b, float k) { return new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k); }
 
         // One axis (0 x, 1 y, 2 z) of a Vector3 property.
         static Tweener Axis(Transform t, Func<Vector3> get, Action<Vector3> set, int i, float end, float duration, bool snapping = false)
         {
-            return F(t, () => i == 0 ? get().x : i == 1 ? get().y : get().z, x =>
+            return MakeFloat(t, () => i == 0 ? get().x : i == 1 ? get().y : get().z, x =>
             {
                 Vector3 v = get();
                 if (snapping) x = (float)Math.Round(x);
@@ -43,7 +43,7 @@ namespace DG.Tweening
             {
                 float x = Math.Clamp(k, 0, 1) * n;
                 int i = Math.Min((int)x, n - 1);
-                Vector3 v = k >= 1 ? a : a + L(pts[i], pts[i + 1], x - i);
+                Vector3 v = k >= 1 ? a : a + LerpVector3(pts[i], pts[i + 1], x - i);
                 set(snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v);
             });
         }
@@ -64,7 +64,7 @@ namespace DG.Tweening
         public static Tweener DOScaleZ(this Transform target, float endValue, float duration) { return Axis(target, () => target.localScale, v => target.localScale = v, 2, endValue, duration); }
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
-            return DOTween.Make(target, () => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, L);
+            return DOTween.Make(target, () => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, LerpVector3);
         }
 
         // World rotation by Euler angles, each one the short way round.
@@ -73,7 +73,7 @@ namespace DG.Tweening
             Vector3 a = default, b = default;
             Func<float, float, float> to = (s, e) => s + ((e - s) % 360 + 540) % 360 - 180;
             return new Tweener(target, duration, () => { a = target.rotation.eulerAngles; b = new Vector3(to(a.x, endValue.x), to(a.y, endValue.y), to(a.z, endValue.z)); },
-                k => target.rotation = Quaternion.Euler(k == 1 ? endValue : L(a, b, k)));
+                k => target.rotation = Quaternion.Euler(k == 1 ? endValue : LerpVector3(a, b, k)));
         }
 
         // A sequence, as in DOTween: numJumps arcs of height jumpPower on the way from the start position to endValue, landing on it.
@@ -84,7 +84,7 @@ namespace DG.Tweening
             {
                 if (k == 1) { target.position = endValue; return; }
                 float f = k * numJumps % 1;
-                Vector3 p = L(a, endValue, k);
+                Vector3 p = LerpVector3(a, endValue, k);
                 p.y += jumpPower * 4 * f * (1 - f);
                 target.position = p;
             }).SetEase(Ease.Linear);
@@ -113,17 +113,17 @@ namespace DG.Tweening
         // RectTransform
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
-            return F(target, () => target.anchoredPosition.x, x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y), endValue, duration);
+            return MakeFloat(target, () => target.anchoredPosition.x, x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y), endValue, duration);
         }
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
-            return F(target, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, duration);
+            return MakeFloat(target, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, duration);
         }
 
         // Camera
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
         {
-            return F(target, () => target.orthographicSize, x => target.orthographicSize = x, endValue, duration);
+            return MakeFloat(target, () => target.orthographicSize, x => target.orthographicSize = x, endValue, duration);
         }
         public static Tweener DOShakeRotation(this Camera target, float duration, float strength, int vibrato)
         {
@@ -133,7 +133,7 @@ namespace DG.Tweening
         // Image and Text (Graphic), CanvasGroup, Material, AudioSource
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return F(target, () => target.color.a, x => { Color c = target.color; c.a = x; target.color = c; }, endValue, duration);
+            return MakeFloat(target, () => target.color.a, x => { Color c = target.color; c.a = x; target.color = c; }, endValue, duration);
         }
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
@@ -149,23 +149,23 @@ namespace DG.Tweening
         }
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
-            return F(target, () => target.fillAmount, x => target.fillAmount = x, endValue, duration);
+            return MakeFloat(target, () => target.fillAmount, x => target.fillAmount = x, endValue, duration);
         }
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return F(target, () => target.alpha, x => target.alpha = x, endValue, duration);
+            return MakeFloat(target, () => target.alpha, x => target.alpha = x, endValue, duration);
         }
         public static Tweener DOFade(this Material target, float endValue, string property, float duration)
         {
-            return F(target, () => target.GetColor(property).a, x => { Color c = target.GetColor(property); c.a = x; target.SetColor(property, c); }, endValue, duration);
+            return MakeFloat(target, () => target.GetColor(property).a, x => { Color c = target.GetColor(property); c.a = x; target.SetColor(property, c); }, endValue, duration);
         }
         public static Tweener DOFloat(this Material target, float endValue, string property, float duration)
         {
-            return F(target, () => target.GetFloat(property), x => target.SetFloat(property, x), endValue, duration);
+            return MakeFloat(target, () => target.GetFloat(property), x => target.SetFloat(property, x), endValue, duration);
         }
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
-            return F(target, () => target.volume, x => target.volume = x, endValue, duration);
+            return MakeFloat(target, () => target.volume, x => target.volume = x, endValue, duration);
         }
 
         // Kills the running tweens whose target this is (after completing them when complete is true); returns how many.
